@@ -5,14 +5,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Globalization;
 using System.Diagnostics;
-using HRMS.Model;
-using HRMS.Service.IService;
-using HRMS.Service.ServiceAgent;
 using HRMS.TableRepository;
 using HRMS.View;
 using HRMS.Controls;
-using BarChart;
-using HRMS.Services;
+using HRMS.Interface;
 using FFImageLoading.Transformations;
 using HRMS.View.Attendance_PaySlip;
 using Rg.Plugins.Popup.Extensions;
@@ -25,8 +21,6 @@ namespace HRMS.MenuController
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Home : ContentPage
     {
-        ManageLists itm;
-
         private int flag1;
         public int flag
         {
@@ -41,17 +35,6 @@ namespace HRMS.MenuController
                     flag1 = value;
                 }
             }
-        }
-
-        DateTime d;
-
-        AttendanceDtlRepository objAttendanceDtlRepository;
-        ApplicationApprovalRepository objApplicationApprovalRepository;
-        AllApplicationStatusRepository repoAllApplicationStatusRepository;
-
-        public Home()
-        {
-            InitializeComponent();
         }
 
         protected override async void OnAppearing()

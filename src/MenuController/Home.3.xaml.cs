@@ -1,10 +1,6 @@
-using HRMS.Controller;
-using HRMS.Model;
-using HRMS.MonthCalender;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.Settings;
-using HRMS.ShareDataController;
+using HRMS.Interface;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using OxyPlot;
 using OxyPlot.Axes;

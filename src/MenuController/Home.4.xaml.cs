@@ -1,8 +1,6 @@
 using HRMS.Controls;
-using HRMS.Helper;
-using HRMS.Models;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Newtonsoft.Json;
 using OxyPlot;
 using OxyPlot.Xamarin.Forms;
@@ -13,9 +11,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using HRMS.Interface;
 using Rg.Plugins.Popup.Extensions;
-using HRMS.PopUps;
-using HRMS.Pages.Events;
-using HRMS.Pages.Regularisation;
 
 namespace HRMS.MenuController
 {
@@ -126,20 +121,6 @@ namespace HRMS.MenuController
 				}
 				_canClose = false;
 				OnBackButtonPressed();
-			}
-		}
-
-		protected override async void OnAppearing()
-		{
-			if ((!GrdactIndicatorForUserProfile.IsVisible) && (!actIndicatorForLeaveStatus.IsRunning) && (!GrdactIndicatorForCalendar.IsVisible) && (!actIndicatorForEvents.IsRunning))
-			{
-				Favstk.IsEnabled = true;
-				itm.AnimatePanel();
-				await Scrl.ScrollToAsync(0.0, 0.0, true);
-				if (!itm.PanelShowing)
-				{
-					Favstk.IsEnabled = false;
-				}
 			}
 		}
 	}

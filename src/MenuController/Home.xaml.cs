@@ -1,8 +1,6 @@
 #region Using Directives
 using HRMS.Controls;
-using HRMS.Helpers;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.ServiceLayer.ServiceConnection;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using HRMS.TableRepository;
 using OxyPlot;
@@ -22,14 +20,9 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using HRMS.Interface;
-using HRMS.View.Announcement;
-using ServiceLayer.ServiceClasses;
 using HRMS.View.CompanyCommunication;
-using HRMS.Helper;
 using Xamarin.Forms.Xaml;
-using HRMS.ServiceLayer.HelperClasses;
 using HRMS.FavoriteDrawer;
-using HRMS.Services;
 #endregion
 namespace HRMS.MenuController
 {
@@ -43,7 +36,7 @@ namespace HRMS.MenuController
         //Values and properties related with Leave Application
         List<LeaveApplication> lstObjLeaveApplication;
         LeaveApplication objLeaveApplication;
-        DateTime d;
+        DateTime d = DateTime.Now.AddYears(-10);
         List<CommanApproval> lstCommanApproval;
         int listRecordsCount = 10;
         int listEventCount = 10;
@@ -52,7 +45,6 @@ namespace HRMS.MenuController
         List<LeaveLst> objLstLeaveLst;
         List<LeaveLst> tempobj;
         FavoritePanel itm = new FavoritePanel();
-        int flag;
         //Properties of Month Navigation and Calendar
         Dictionary<string, int> Months = new Dictionary<string, int>
         {
@@ -80,11 +72,11 @@ namespace HRMS.MenuController
             NavigationPage.SetBackButtonTitle(this, "");
             if (App.Role_Id == "RPTTO")
             {
-                lblLeaveStatus.Text = AppResources.MnuLeaveApprovalPendingStatus;
+                lblLeaveStatus.Text = AppResources.NewHomeLApproveStatus;
             }
             else
             {
-                lblLeaveStatus.Text = AppResources.MnuLeaveApplicationStatus;
+                lblLeaveStatus.Text = AppResources.NewHomeLeaveStatus;
             }
             pickers();
             flag = 0;
@@ -147,143 +139,6 @@ namespace HRMS.MenuController
         #endregion
         #region On Appearing Methods
 
-        /// <summary>
-        /// On Appearing of page
-        /// </summary>
-        protected async override void OnAppearing()
-        {
-            try
-            {
-                objProfile = new Profile();
-                currDate = System.DateTime.ParseExact(DateTime.Now.ToString("dd/MM/yyyy"), "dd/MM/yyyy", null);
-                if (App.Current.MainPage.GetType().Name == "SideMenuView")
-                {
-                    (App.Current.MainPage as SideMenuView).SetCurrentPage(this);
-                    Title = AppResources.MnuDashboard;
-                }
-
-                OfflineDataHelper helper = new OfflineDataHelper();
-                LstEntityData lstData = new LstEntityData();
-
-
-                if (App.IsAppInOfflineMode == false)
-                {
-                    if (CrossConnectivity.Current.IsConnected && App.ServerAccessibilityStatus == ServerAccessibility.ServerAccessible)
-                    {
-                        if(leaveappflag==0)
-                        {
-                            await CallGetServiceForGetApplicationData("LA");
-                            leaveappflag = 1;
-                        }
-                        if(leaveforapproval ==0)
-                        {
-                            if (App.Role_Id == "RPTTO")
-                            {
-                                await CallGetServiceForGetApplicationData("LA");
-                                leaveforapproval = 1;
-                            }
-                        }
-                        if(allappflag==0)
-                        {
-                            await CallGetServiceForGetApplicationData("ALLA");
-                            allappflag = 1;
-                        }
-                        string key = "EmployeeService.svc/Getdata?key=MainCalendar" + "&data={\"EmpCode\":\"" + App.Emp_No + "\",\"date\":\"" + currDate.ToShortDateString() + "\"}";
-                        try
-                        {
-                            Task t = new System.Threading.Tasks.TaskFactory().StartNew(async () =>
-                            {
-                                await GetData_MainCalendar(key);
-                            }
-                            );
-                            GlobalFuncRepo objRepo = new GlobalFuncRepo();
-                            lstData.Key = "Main_Calendor";
-                            lstData.EmpCode = App.Emp_No;
-                            lstData.Date = currDate;
-                            lstData.JsonResult = objRepo.GetValue(key);
-                            int res = objAttendanceDtlRepository.SaveObject(lstData);
-                        }
-                        catch (Exception)
-                        {
-
-                        }
-                    }
-                    else
-                    {
-                        GetDataFromLocalDBForCalender("Main_Calendor");
-                        GetDataFromLocalDB_Approval("LA");
-                        GetDataFromLocalDB_Status();
-                        if (App.Role_Id != "RPTTO")
-                        {
-                            await functionForleave("Status_Drawer");
-                            GetDataFromLocalDB_Event(currDate.ToString("dd/MM/yyyy"), App.Role_Id);
-                        }
-                        ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).msg(AppResources.ErrorNetwork);
-                    }
-
-                }
-                else
-                {
-                    if (CrossConnectivity.Current.IsConnected && App.ServerAccessibilityStatus == ServerAccessibility.ServerAccessible)
-                    {
-                        if (App.ServerAccessibilityStatus == ServerAccessibility.ServerAccessible)
-                        {
-                            await CallWebServiceForLeaveApplication();
-                            if (App.Role_Id == "RPTTO")
-                            {
-                                await CallGetServiceForGetApplicationData("LA");
-                            }
-                            else
-                            {
-                                await functionForleave("Status_Drawer");
-                            }
-
-                        }
-                        else
-                        {
-                            await functionForleave("Status_Drawer");
-                            if (App.Role_Id == "RPTTO")
-                            {
-                                await functionForleave("Approval_Status");
-                            }
-                        }
-
-                        string key = "EmployeeService.svc/Getdata?key=MainCalendar" + "&data={\"EmpCode\":\"" + App.Emp_No + "\",\"date\":\"" + currDate.ToShortDateString() + "\"}";
-                        GlobalFuncRepo objRepo = new GlobalFuncRepo();
-                        lstData.Key = "Main_Calendor";
-                        lstData.EmpCode = App.Emp_No;
-                        lstData.Date = currDate;
-                        lstData.JsonResult = objRepo.GetValue(key);
-                        int res = objAttendanceDtlRepository.SaveObject(lstData);
-
-                        Task t = new System.Threading.Tasks.TaskFactory().StartNew(async () =>
-                        {
-                            await GetData_MainCalendar(key);
-                        }
-                        );
-                    }
-                    else
-                    {
-                        GetDataFromLocalDBForCalender("Main_Calendor");
-                        GetDataFromLocalDB_Status();
-                        if (App.Role_Id == "RPTTO")
-                        {
-                            GetDataFromLocalDB_Approval("LA");
-                        }
-                        else
-                        {
-                            GetDataFromLocalDB_Event(currDate.ToString("dd/MM/yyyy"), App.Role_Id);
-                            await functionForleave("Status_Drawer");
-                        }
-                        ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).msg(AppResources.ErrorNetwork);
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", ex.StackTrace);
-            }
-        }
         /// <summary>
         /// Get Data From Local DB for Approval
         /// </summary>
@@ -450,7 +305,7 @@ namespace HRMS.MenuController
         /// </summary>
         public async Task CallWebServiceForLeaveApplication()
         {
-            FunctionForPostData("Leave_Data");
+            await FunctionForPostData("Leave_Data");
         }
         /// <summary>
         /// Call Web Service For User Profile
@@ -458,7 +313,14 @@ namespace HRMS.MenuController
         /// <returns></returns>
         private async Task CallWebServiceForUserProfile()
         {
-            ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.AlertOfflineCall, MethodInfo.GetCurrentMethod().DeclaringType.Name, "CallWebServiceForUserProfile");
+            objProfile = null;
+            await FunctionToDisplayProfileDetails();
+            if (objProfile == null)
+            {
+                // the profile could not be fetched: show the balances stored at log in
+                objProfile = new Profile { PLBalance = App.PLBalance, SLBalance = App.SLBalance, CLBalance = App.CLBalance, COFFBalance = App.COFFBalance, Join_Dt = App.Join_Dt };
+                ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.OffLineModeAlert, MethodInfo.GetCurrentMethod().DeclaringType.Name, "CallWebServiceForUserProfile");
+            }
         }
         /// <summary>
         /// Call Web Service For User Profile Check
@@ -467,7 +329,7 @@ namespace HRMS.MenuController
         /// <returns></returns>
         private async Task CallWebServiceForUserProfileCheck(string EmpCode)
         {
-            ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.Alert_Call_Offline, MethodInfo.GetCurrentMethod().DeclaringType.Name, "CallWebServiceForUserProfileCheck");
+            ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.OffLineModeAlert, MethodInfo.GetCurrentMethod().DeclaringType.Name, "CallWebServiceForUserProfileCheck");
         }
         /// <summary>
         /// Call Get Service For Get Application Data
@@ -480,11 +342,11 @@ namespace HRMS.MenuController
             {
                 if (key == "LA" || key == "LALIST")
                 {
-                    FunctionForPostData("Leave_Data");
+                    await FunctionForPostData("Leave_Data");
                 }
                 else
                 {
-                    FunctionForPostData("Status_Drawer");
+                    await FunctionForPostData("Status_Drawer");
                 }
             }
             catch (Exception es)
@@ -499,6 +361,7 @@ namespace HRMS.MenuController
         /// <returns></returns>
         private async Task CallWebServiceForEvents()
         {
+            await GetEventList();
         }
 
         /// <summary>
@@ -514,12 +377,12 @@ namespace HRMS.MenuController
                 if (Status == "Leave_Data")
                 {
                    
-                    if (CrossConnectivity.Current.IsConnected && App.ServerAccessibilityStatus == ServerAccessibility.ServerAccessible)
+                    if (App.CheckInternetConnection() && App.ServerAccessibilityStatus == ServerAccessibility.ServerAccessible)
                     {
                         actIndicatorForLeaveStatus.IsRunning = true;
                         actIndicatorForLeaveStatus.IsVisible = true;
                         SqlLiteAttendanceDtlViewModel temp = new SqlLiteAttendanceDtlViewModel();
-                        temp = await LeaveApplicationService.GetAttendenceDTLTableus(App.Emp_No);
+                        temp = await LeaveApplicationService.GetAttendenceDTLTableus(App.MyEmployeeId);
 
                         var datapopup = temp;
                         List<LstAttendanceDtl> ll = await objAttendanceDtlRepository.ReplaceData(datapopup);
@@ -607,24 +470,24 @@ namespace HRMS.MenuController
                     }
                     else
                     {
-                        string key = "EmployeeService.svc/Getdata?key=MainCalendar" + "&data={\"EmpCode\":\"" + App.Emp_No + "\",\"date\":\"" + currDate.ToShortDateString() + "\"}";
+                        string key = "EmployeeService.svc/Getdata?key=MainCalendar" + "&data={\"EmpCode\":\"" + App.MyEmployeeId + "\",\"date\":\"" + currDate.ToShortDateString() + "\"}";
                         GlobalFuncRepo objRepo = new GlobalFuncRepo();
                         LstEntityData lstData = new LstEntityData();
                         lstData.Key = "Main_Calendor";
-                        lstData.EmpCode = App.Emp_No;
+                        lstData.EmpCode = App.MyEmployeeId;
                         lstData.Date = currDate;
                         lstData.JsonResult = objRepo.GetValue(key);
                         int res = objAttendanceDtlRepository.SaveObject(lstData);
                         await GetData_MainCalendar(key);
                         GetDataFromLocalDB_Status();
-                        ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.ErrorNetworkConnection, MethodInfo.GetCurrentMethod().DeclaringType.Name, "FunctionForPostData");
+                        ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.LInternetConnection, MethodInfo.GetCurrentMethod().DeclaringType.Name, "FunctionForPostData");
                     }
                 }
                 else if (Status == "Status_Drawer")
                 {
                     stackforfav.IsVisible = true;
                     stackforfav.Children.Add(itm);
-                    if (CrossConnectivity.Current.IsConnected && App.ServerAccessibilityStatus == ServerAccessibility.ServerAccessible)
+                    if (App.CheckInternetConnection() && App.ServerAccessibilityStatus == ServerAccessibility.ServerAccessible)
                     {
                         GetDataFromLocalDB_Event(currDate.ToString("dd/MM/yyyy"), App.Role_Id);
                         App.hashFavourites = itm.internalPopulateFav();
@@ -642,7 +505,7 @@ namespace HRMS.MenuController
                                 (GrdFavMapListForActInd.Children[0] as StackLayout).Children.Add(obj.objProp);
                                 obj.objProp.IsVisible = false;
                             }
-                            if (CrossConnectivity.Current.IsConnected == false)
+                            if (App.CheckInternetConnection() == false)
                             {
                                 GetDataFromLocalDBForCalender("Main_Calendor");
                                
@@ -654,7 +517,7 @@ namespace HRMS.MenuController
                                 {
                                     GetDataFromLocalDB_Event(currDate.ToString("dd/MM/yyyy"), App.Role_Id);
                                 }
-                                ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).msg(AppResources.ErrorNetwork);
+                                ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).msg(AppResources.LInternetConnection);
                             }
                         }
                         else
@@ -665,7 +528,7 @@ namespace HRMS.MenuController
                     else
                     {
                         GetData_MainCalendar("Main_Calendor");
-                        ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.ErrorNetworkConnection, MethodInfo.GetCurrentMethod().DeclaringType.Name, "FunctionForPostData");
+                        ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.LInternetConnection, MethodInfo.GetCurrentMethod().DeclaringType.Name, "FunctionForPostData");
                     }
                 }
             }
@@ -790,7 +653,7 @@ namespace HRMS.MenuController
         async void ShowExitDialog()
         {
             //user clicked ok to exit
-            var result = await this.DisplayAlert(AppResources.Alert, AppResources.AlertLogout, AppResources.Answer_Yes, AppResources.Answer_No);
+            var result = await this.DisplayAlert(AppResources.LAlert, AppResources.LAlertMessageLogout, AppResources.LYes, AppResources.LNo);
 
             if (result)
             {

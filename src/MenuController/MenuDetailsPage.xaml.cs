@@ -1,9 +1,4 @@
-using HRMS.Common;
-using HRMS.Common.ViewModels;
-using HRMS.CompanyCommunication;
-using HRMS.Helpers;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.ServiceLayer.WebServiceCall;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.View;
 using HRMS.View.Attendance_PaySlip;
 using HRMS.View.CompanyCommunication;

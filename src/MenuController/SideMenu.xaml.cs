@@ -100,6 +100,10 @@ namespace HRMS.MenuController
 			{
 				Detail = new NavigationPage(new ApplicationApproval());
 			}
+			else
+			{
+				Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(Home)));
+			}
 		}
 		protected async override void OnAppearing()
 		{

@@ -4,15 +4,15 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using HRMS.Helper;
 using HRMS.Controls;
 using Newtonsoft.Json;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using System.Net;
 using HRMS.ServiceLayer;
 using HRMS.MenuController;
 using HRMS.View;
 using System.Net.NetworkInformation;
+using HRMS.Interface;
 
 namespace HRMS
 {

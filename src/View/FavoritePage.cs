@@ -1,5 +1,5 @@
 using HRMS.MenuController;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using HRMS.Controls;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using SQLite.Net;
 using SQLite.Net.Attributes;

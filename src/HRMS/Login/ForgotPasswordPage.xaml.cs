@@ -1,6 +1,6 @@
 using HRMS.Interface;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using System;
 using System.Net;
 using System.Net.Http;

@@ -1,16 +1,12 @@
 using System;
 using Xamarin.Forms;
 using HRMS.CustomControl;
-using HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.View;
-using HRMS.ViewModels.AccountSettings;
-using HRMS.ViewModels.Attendance;
-using HRMS.ViewModels.Leaves;
 using Xamarin.Forms.Xaml;
-using HRMS.ServiceLayer.ServiceRequest;
 using System.Threading.Tasks;
 using HRMS.Enum;
-using HRMS.ServiceLayer.Interface;
 using Rg.Plugins.Popup.Extensions;
 
 namespace HRMS.MenuController

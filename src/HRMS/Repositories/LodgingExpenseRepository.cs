@@ -4,7 +4,7 @@ using SQLite.Net;
 using SQLite.Net.Interop;
 using HRMS.TableAttributes;
 using HRMS.Controls;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using SQLite.Net.Async;
 namespace HRMS
 {

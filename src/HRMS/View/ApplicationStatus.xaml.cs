@@ -4,10 +4,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using HRMS.TableAttributes;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.ServiceLayer;
 using HRMS.Controls;
 using System.Collections.ObjectModel;
+using HRMS.Interface;
 
 namespace HRMS
 {

@@ -1,5 +1,4 @@
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.ViewModel;
+using static HRMS.ServiceLayer.ServiceClasses;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -5,7 +5,7 @@ using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.ServiceLayer;
 using HRMS.TableRepository;
 using HRMS.TableAttributes;

@@ -6,15 +6,10 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using HRMS.Controls;
 using HRMS.MenuController;
-using Rg.Plugins.Popup.Services;
 using System.Diagnostics;
-using HRMS.EntityLayer.EntityClasses;
-using HRMS.EntityLayer;
-using HRMS._Repository;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.Entity_Repository;
-using HRMS.SQLite;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
 
 namespace HRMS.View.Attendance_PaySlip
 {

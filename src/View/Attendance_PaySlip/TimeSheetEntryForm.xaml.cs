@@ -6,13 +6,13 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using HRMS.Controls;
 using System.Diagnostics;
 using HRMS.MenuController;
-using Projects;
+using HRMS.Interface;
 
 namespace HRMS.View.Attendance_PaySlip
 {

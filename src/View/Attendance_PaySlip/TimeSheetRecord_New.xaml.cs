@@ -5,12 +5,11 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using HRMS.Model.Attendance_PaySlip;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.Settings;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableRepository;
 using HRMS.Controls;
 using HRMS.TableAttributes;
+using HRMS.Interface;
 
 namespace HRMS.View.Attendance_PaySlip
 {
@@ -177,7 +176,7 @@ namespace HRMS.View.Attendance_PaySlip
             }
             catch (Exception objException)
             {
-                DependencyService.Get<HRMS.ISaveException>().SaveTextAsync("Log.txt", objException.StackTrace);
+                DependencyService.Get<HRMS.Interface.ISaveException>().SaveTextAsync("Log.txt", objException.StackTrace);
             }
         }
         public void EditTap(object sender, EventArgs args)
@@ -200,7 +199,7 @@ namespace HRMS.View.Attendance_PaySlip
             }
             catch (Exception objException)
             {
-                DependencyService.Get<HRMS.ISaveException>().SaveTextAsync("Log.txt", objException.StackTrace);
+                DependencyService.Get<HRMS.Interface.ISaveException>().SaveTextAsync("Log.txt", objException.StackTrace);
             }
         }
 

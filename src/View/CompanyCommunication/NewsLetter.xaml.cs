@@ -8,8 +8,9 @@ using Xamarin.Forms;
 using System.Net;
 using HRMS.ServiceLayer;
 using HRMS.MenuController;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.Controls;
+using HRMS.Interface;
 
 namespace HRMS.View.CompanyCommunication
 {

@@ -1,6 +1,4 @@
 using System;
-using HRMS.Model;
-using HRMS.Services;
 using Xamarin.Forms;
 
 namespace HRMS.View.FAQ

@@ -6,11 +6,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using HRMS.Controls;
 using HRMS.TableAttributes;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.ServiceLayer;
 using System.Net;
 using System.Net.NetworkInformation;
 using HRMS.MenuController;
+using HRMS.Interface;
 
 namespace HRMS
 {

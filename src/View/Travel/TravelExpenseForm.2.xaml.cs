@@ -5,13 +5,13 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
 using Newtonsoft.Json;
 using System.IO;
 using System.Net;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using HRMS.HelperFile;
 using HRMS.Controls;
 using FFImageLoading;
 using FFImageLoading.Transformations;
@@ -93,7 +93,7 @@ namespace HRMS
                             {
                                 HelperToast.ShortMessage(myDeserializedClass.Message);
                                 await GetTravelLodgingExpense();
-                                await GetTravelSummary();
+                                await getExpenseSummary();
                                 ClearCContent();
                                 if (GrandLstC.IsVisible)
                                 {
@@ -199,8 +199,8 @@ namespace HRMS
                             if (myDeserializedClass.Flag)
                             {
                                 HelperToast.ShortMessage(myDeserializedClass.Message);
-                                await GetTravelMealsExpense();
-                                await GetTravelSummary();
+                                await GetTravelMealExpense();
+                                await getExpenseSummary();
                                 ClearDContent();
                                 if (GrandLstD.IsVisible)
                                 {

@@ -1,5 +1,5 @@
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.View.Travel;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Controls;
 using Newtonsoft.Json;
 using SQLite.Net.Async;
 using System;
@@ -89,11 +89,6 @@ namespace HRMS
             }
         }
 
-        protected async override void OnAppearing()
-        {
-            
-        }
-
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
@@ -115,12 +110,12 @@ namespace HRMS
             btnSubmit_F.Clicked -= BtnSubmit_F_Clicked;
             btnCancel_F.Clicked -= BtnCancel_F_Clicked;
 
-            BtnBrowse_A.Clicked -= BtnBrowseClicked;
-            BtnBrowse_B.Clicked -= BtnBrowseClicked;
-            BtnBrowse_E.Clicked -= BtnBrowseClicked;
-            BtnBrowse_C.Clicked -= BtnBrowseClicked;
-            BtnBrowse_D.Clicked -= BtnBrowseClicked;
-            BtnBrowse_F.Clicked -= BtnBrowseClicked;
+            BtnBrowse_A.Clicked -= OnBrowse_A_B_C_D_E_F;
+            BtnBrowse_B.Clicked -= OnBrowse_A_B_C_D_E_F;
+            BtnBrowse_E.Clicked -= OnBrowse_A_B_C_D_E_F;
+            BtnBrowse_C.Clicked -= OnBrowse_A_B_C_D_E_F;
+            BtnBrowse_D.Clicked -= OnBrowse_A_B_C_D_E_F;
+            BtnBrowse_F.Clicked -= OnBrowse_A_B_C_D_E_F;
 
             TxtAmount_A.EntryTextChanged -= TxtAmount_A_TextChanged;
             TxtAmount_B.EntryTextChanged -= TxtAmount_B_TextChanged;
@@ -306,7 +301,7 @@ namespace HRMS
                     Stamp = DateTime.Now
                 };
 
-                var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
+                var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
                 var convertusrJson = JsonConvert.DeserializeObject(jsonResult) as IDictionary;
                 var secondconvertusrJson = JsonConvert.DeserializeObject(convertusrJson["d"].ToString()) as IDictionary;
                 var TravelExpenseApplicationID = secondconvertusrJson["TravelExpenseApplicationID"];
@@ -334,7 +329,7 @@ namespace HRMS
             DicTraveClass_A.Clear();
             try
             {
-                var cls = await WebUrls.Get(App.BaseUrl + WebUrls.GetGradeCodeForTravelClass + "?CustomerCode='" + App.LoginData.CustomerCode + "'&$orderby=Description asc&$format=json");
+                var cls = await WebUrls.Get(App.BaseURL + WebUrls.GetGradeCodeForTravelClass + "?CustomerCode='" + App.LoginData.CustomerCode + "'&$orderby=Description asc&$format=json");
 
                 var json = cls as IDictionary;
                 var json1 = json["d"] as IDictionary;
@@ -360,7 +355,7 @@ namespace HRMS
             DicTraveClass_B.Clear();
             try
             {
-                var cls = await WebUrls.Get(App.BaseUrl + WebUrls.GetGradeCodeForTravelClass + "?CustomerCode='" + App.LoginData.CustomerCode + "'&$orderby=Description asc&$format=json");
+                var cls = await WebUrls.Get(App.BaseURL + WebUrls.GetGradeCodeForTravelClass + "?CustomerCode='" + App.LoginData.CustomerCode + "'&$orderby=Description asc&$format=json");
 
                 var json = cls as IDictionary;
                 var json1 = json["d"] as IDictionary;
@@ -386,7 +381,7 @@ namespace HRMS
             DicOtherType_F.Clear();
             try
             {
-                var cls = await WebUrls.Get(App.BaseUrl + WebUrls.TextByID+"?ControlName='ddlTravelOtherType'&LanguageCode='"+App.GlobalLanguage+"'&$orderby=BindingText asc&$format=json");
+                var cls = await WebUrls.Get(App.BaseURL + WebUrls.TextByID+"?ControlName='ddlTravelOtherType'&LanguageCode='"+App.GlobalLanguage+"'&$orderby=BindingText asc&$format=json");
 
                 var json = cls as IDictionary;
                 var json1 = json["d"] as IDictionary;
@@ -440,7 +435,7 @@ namespace HRMS
                     Stamp = DateTime.Now,
                 };
 
-                var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
+                var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
                 var convertusrJson = JsonConvert.DeserializeObject(jsonResult) as IDictionary;
                 var secondconvertusrJson = JsonConvert.DeserializeObject(convertusrJson["d"].ToString()) as IDictionary;
                 var successcode = secondconvertusrJson["StatusMessage"];
@@ -518,7 +513,7 @@ namespace HRMS
                     InsertOrUpdate = InsertOrUpdate,
                     Stamp = DateTime.Now
                 };
-                var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
+                var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
                 var convertusrJson = JsonConvert.DeserializeObject(jsonResult) as IDictionary;
                 var secondconvertusrJson = JsonConvert.DeserializeObject(convertusrJson["d"].ToString()) as IDictionary;
                 var successcode = secondconvertusrJson["StatusMessage"];
@@ -574,7 +569,7 @@ namespace HRMS
                     Stamp = DateTime.Now,
                 };
 
-                var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
+                var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
                 var convertusrJson = JsonConvert.DeserializeObject(jsonResult) as IDictionary;
                 var secondconvertusrJson = JsonConvert.DeserializeObject(convertusrJson["d"].ToString()) as IDictionary;
                 var successcode = secondconvertusrJson["StatusMessage"];
@@ -643,7 +638,7 @@ namespace HRMS
                     Stamp = DateTime.Now,
                 };
 
-                var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
+                var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
                 var convertusrJson = JsonConvert.DeserializeObject(jsonResult) as IDictionary;
                 var secondconvertusrJson = JsonConvert.DeserializeObject(convertusrJson["d"].ToString()) as IDictionary;
                 var successcode = secondconvertusrJson["StatusMessage"];
@@ -719,7 +714,7 @@ namespace HRMS
                     Stamp = DateTime.Now
                 };
 
-                var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
+                var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
                 var convertusrJson = JsonConvert.DeserializeObject(jsonResult) as IDictionary;
                 var secondconvertusrJson = JsonConvert.DeserializeObject(convertusrJson["d"].ToString()) as IDictionary;
                 var successcode = secondconvertusrJson["StatusMessage"];
@@ -790,7 +785,7 @@ namespace HRMS
                     InsertOrUpdate = InsertOrUpdate,
                     Stamp = DateTime.Now,
                 };
-                var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
+                var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(StaffData));
                 var convertusrJson = JsonConvert.DeserializeObject(jsonResult) as IDictionary;
                 var secondconvertusrJson = JsonConvert.DeserializeObject(convertusrJson["d"].ToString()) as IDictionary;
                 var successcode = secondconvertusrJson["StatusMessage"];
@@ -837,52 +832,12 @@ namespace HRMS
             }
         }
 
-        private async Task GetTravelModeExpense()
-        {
-            try
-            {
-                string getUrl = WebUrls.GetStaffTrvlExpTravelMode + "?TravelModeExpenseID='" + App.selectedExpense.ToString() + "'&$format=json";
-                var json = await WebUrls.Get(App.BaseUrl + getUrl);
-                var dynJson = json as IDictionary;
-                var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
-                foreach (var pro in res)
-                {
-                    SelectedTravelClass.Text = ((DicTraveClass_A.Last(item => item.Value == (pro as IDictionary)["TravelGradeCode"] as string)).Key).ToString();
-                    SelectedTravelClass.Value = (pro as IDictionary)["TravelGradeCode"] as string;
-
-                    SelectedTravelModeA.Text = ((DicTravelMode.Last(item => item.Value == (pro as IDictionary)["TravelModeCode"] as string)).Key).ToString();
-                    SelectedTravelModeA.Value = (pro as IDictionary)["TravelModeCode"] as string;
-
-                    DpckrTravelDate_A.Date= DateTime.ParseExact((pro as IDictionary)["TravelDate"] as string, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-
-                    SelectedTravelCity.Text = (pro as IDictionary)["FromPlace"] as string;
-                    SelectedTravelCity.Value = (pro as IDictionary)["FromPlaceCode"] as string;
-
-                    DisplayDestinationCity.Text = null;
-                    SelectedTravelDestinationCity.Text = null;
-                    SelectedTravelDestinationCity.Value = null;
-
-                    TxtAmount_A.Text = (pro as IDictionary)["Amount"].ToString();
-
-                    Editor_A.Text= (pro as IDictionary)["Remarks"] as string;
-
-                    ImagePath_A.Text = (pro as IDictionary)["FileName"] as string;
-
-                    OldImagePath_A = (pro as IDictionary)["FileName"] as string;
-                }
-            }
-            catch(Exception ex)
-            {
-                DisplayAlert("Error!", ex.Message, App.Strings.GetString("Ok"));
-            }
-        }
-
         private async Task GetLocalConveyanceExpense()
         {
             try
             {
                 string getUrl = WebUrls.GetStaffTrvlExpLocalConv + "?LocalConvenceExpenseID='" + App.selectedExpense.ToString() + "'&$format=json";
-                var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                var json = await WebUrls.Get(App.BaseURL + getUrl);
                 var dynJson = json as IDictionary;
                 var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                 foreach (var pro in res)
@@ -908,45 +863,12 @@ namespace HRMS
             }
         }
 
-        private async Task GetTravelLodgingExpense()
-        {
-            try
-            {
-                string getUrl = WebUrls.GetStaffTrvlExpLodging + "?LodgingExpenseID='" + App.selectedExpense.ToString() + "'&$format=json";
-                var json = await WebUrls.Get(App.BaseUrl + getUrl);
-                var dynJson = json as IDictionary;
-                var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
-                foreach (var pro in res)
-                {
-                    DPckrFromDate_C.Date = DateTime.ParseExact((pro as IDictionary)["FromDate"] as string, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-                    DPckrToDate_C.Date = DateTime.ParseExact((pro as IDictionary)["ToDate"] as string, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-                    TxtExpenseAmount_C.Text = (pro as IDictionary)["Amount"].ToString();
-                    ImagePath_C.Text = (pro as IDictionary)["FileName"] as string;
-                    Editor_C.Text= (pro as IDictionary)["Remarks"] as string;
-                    if (((pro as IDictionary)["VoucherAmount"]) is System.DBNull || ((pro as IDictionary)["VoucherAmount"]) == null)
-                    {
-                        LabAdvamtE1_C.Text = null;
-                    }
-                    else
-                    {
-                        LabAdvamtE1_C.Text = (pro as IDictionary)["VoucherAmount"].ToString();
-                    }
-
-                    OldImagePath_C = (pro as IDictionary)["FileName"] as string;
-                }
-            }
-            catch (Exception ex)
-            {
-                DisplayAlert("Error!", ex.Message, App.Strings.GetString("Ok"));
-            }
-        }
-
         private async Task GetTravelMealsExpense()
         {
             try
             {
                 string getUrl = WebUrls.GetStaffTrvlExpDailyAllowence + "?TravelDailyAllowanceExpenseID='" + App.selectedExpense.ToString() + "'&$format=json";
-                var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                var json = await WebUrls.Get(App.BaseURL + getUrl);
                 var dynJson = json as IDictionary;
                 var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                 foreach (var pro in res)
@@ -1004,38 +926,12 @@ namespace HRMS
             }
         }
 
-        private async Task GetTravelOtherExpense()
-        {
-            try
-            {
-                string getUrl = WebUrls.GetStaffTrvlExpOthers + "?OtherExpenseID='" + App.selectedExpense.ToString() + "'&$format=json";
-                var json = await WebUrls.Get(App.BaseUrl + getUrl);
-                var dynJson = json as IDictionary;
-                var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
-                foreach (var pro in res)
-                {
-                    DpckrExpense_F.Date = DateTime.ParseExact((pro as IDictionary)["TravelDate"] as string, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-                    FDropdown.Text = ((DicOtherType_F.Last(item => item.Value == (pro as IDictionary)["OtherType"] as string)).Key).ToString() as string;
-                    FDropdown.Value = (pro as IDictionary)["OtherType"] as string;
-                    TxtExpenseAmount_F.Text = (pro as IDictionary)["Amount"].ToString();
-                    ImagePath_F.Text = (pro as IDictionary)["FileName"] as string;
-                    Editor_F.Text = (pro as IDictionary)["Remarks"] as string;
-
-                    OldImagePath_F = (pro as IDictionary)["FileName"] as string;
-                }
-            }
-            catch (Exception ex)
-            {
-                DisplayAlert("Error!", ex.Message, App.Strings.GetString("Ok"));
-            }
-        }
-
         private async Task GetPersonalConvayanceExpense()
         {
             try
             {
                 string getUrl = WebUrls.GetStaffTrvlExpPersonalConv + "?PersonalConvenceExpenseID='" + App.selectedExpense.ToString() + "'&$format=json";
-                var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                var json = await WebUrls.Get(App.BaseURL + getUrl);
                 var dynJson = json as IDictionary;
                 var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                 foreach (var pro in res)
@@ -1080,7 +976,7 @@ namespace HRMS
                 try
                 {
                     string getUrl = WebUrls.GetStaffTrvlExpTravelMode + "?TravelExpenseApplicationID='" + strExpenseId + "'&$orderby=CreatedOn desc&$format=json";
-                    var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                    var json = await WebUrls.Get(App.BaseURL + getUrl);
                     var dynJson = json as IDictionary;
                     var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                     int i = 0;
@@ -1107,7 +1003,7 @@ namespace HRMS
                 try
                 {
                     string getUrl = WebUrls.GetStaffTrvlExpLocalConv + "?TravelExpenseApplicationID='" + strExpenseId + "'&$orderby=CreatedOn desc&$format=json";
-                    var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                    var json = await WebUrls.Get(App.BaseURL + getUrl);
                     var dynJson = json as IDictionary;
                     var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                     int i = 0;
@@ -1134,7 +1030,7 @@ namespace HRMS
                 try
                 {
                     string getUrl = WebUrls.GetStaffTrvlExpLodging + "?TravelExpenseApplicationID='" + strExpenseId + "'&$orderby=CreatedOn desc&$format=json";
-                    var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                    var json = await WebUrls.Get(App.BaseURL + getUrl);
                     var dynJson = json as IDictionary;
                     var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                     int i = 0;
@@ -1161,7 +1057,7 @@ namespace HRMS
                 try
                 {
                     string getUrl = WebUrls.GetStaffTrvlExpDailyAllowence + "?TravelExpenseApplicationID='" + strExpenseId + "'&$orderby=CreatedOn desc&$format=json";
-                    var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                    var json = await WebUrls.Get(App.BaseURL + getUrl);
                     var dynJson = json as IDictionary;
                     var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                     int i = 0;
@@ -1188,7 +1084,7 @@ namespace HRMS
                 try
                 {
                     string getUrl = WebUrls.GetStaffTrvlExpPersonalConv + "?TravelExpenseApplicationID='" + strExpenseId + "'&$orderby=CreatedOn desc&$format=json";
-                    var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                    var json = await WebUrls.Get(App.BaseURL + getUrl);
                     var dynJson = json as IDictionary;
                     var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                     int i = 0;
@@ -1215,7 +1111,7 @@ namespace HRMS
                 try
                 {
                     string getUrl = WebUrls.GetStaffTrvlExpOthers + "?TravelExpenseApplicationID='" + strExpenseId + "'&$orderby=CreatedOn desc&$format=json";
-                    var json = await WebUrls.Get(App.BaseUrl + getUrl);
+                    var json = await WebUrls.Get(App.BaseURL + getUrl);
                     var dynJson = json as IDictionary;
                     var res = ((dynJson["d"] as IDictionary)["results"] as IEnumerable);
                     int i = 0;
@@ -1246,7 +1142,7 @@ namespace HRMS
         }
         private async Task DeleteTravelMode(string travelExpenseID)
         {
-            var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpTravelModeEntity()
+            var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpTravelModeEntity()
             {
                 TravelModeExpenseID = travelExpenseID,
                 InsertOrUpdate = "D"
@@ -1254,7 +1150,7 @@ namespace HRMS
         }
         private async Task DeleteLocalConveyance(string travelExpenseID)
         {
-            var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpLocalConvEntity()
+            var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpLocalConvEntity()
             {
                 LocalConvenceExpenseID = travelExpenseID,
                 InsertOrUpdate = "D"
@@ -1262,7 +1158,7 @@ namespace HRMS
         }
         private async Task DeleteTravelLodging(string travelExpenseID)
         {
-            var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpLodgingEntity()
+            var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpLodgingEntity()
             {
                 LodgingExpenseID = travelExpenseID,
                 InsertOrUpdate = "D"
@@ -1270,7 +1166,7 @@ namespace HRMS
         }
         private async Task DeleteTravelMeals(string travelExpenseID)
         {
-            var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpDailyAllowanceEntity()
+            var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpDailyAllowanceEntity()
             {
                 TravelDailyAllowanceExpenseID = travelExpenseID,
                 InsertOrUpdate = "D"
@@ -1278,7 +1174,7 @@ namespace HRMS
         }
         private async Task DeletePersonalConvayance(string travelExpenseID)
         {
-            var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpPersonalConvEntity()
+            var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpPersonalConvEntity()
             {
                 PersonalConvenceExpenseID = travelExpenseID,
                 InsertOrUpdate = "D"
@@ -1286,7 +1182,7 @@ namespace HRMS
         }
         private async Task DeleteTravelOther(string travelExpenseID)
         {
-            var jsonResult = await WebUrls.Post(App.BaseUrl + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpOtherEntity()
+            var jsonResult = await WebUrls.Post(App.BaseURL + WebUrls.updateMasterOffline, JsonConvert.SerializeObject(new StaffTrvlExpOtherEntity()
             {
                 OtherExpenseID= travelExpenseID,
                 InsertOrUpdate = "D"

@@ -9,13 +9,12 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 using Newtonsoft.Json;
 
-using HRMS.Base.Abstract;
 using HRMS.MenuController;
-using HRMS.Repository.Service;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.Controls;
 using System.Net;
+using HRMS.Interface;
 
 namespace HRMS
 {

@@ -3,23 +3,16 @@ using Plugin.Media;
 using System;
 using System.Linq;
 using Xamarin.Forms;
-using static HRMS.AllEnums;
 using FFImageLoading.Forms;
-using HRMS.View.Travel;
 using Rg.Plugins.Popup.Extensions;
-using HRMS.Model.NetworkResponce;
-using HRMS.Cells.Camera;
-using HRMS.Cells.Travel;
 using Plugin.Media.Abstractions;
-using HRMS.Resources.Strings;
 using SQLite.Net;
-using HRMS.Database;
 
 namespace HRMS
 {
     public partial class TravelExpenseForm : ContentPage
     {
-        private async void pckrTravelMode_A_SelectedIndexChanged(object sender, EventArgs e)
+        private async void PckrTravelMode_A_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (this.MainIndicator.IsRunning) return;
 
@@ -35,7 +28,7 @@ namespace HRMS
             {
                 MainIndicator.IsRunning = true;
                 DisableButtons(false);
-                await GetTravelClass(strKey);
+                await TravelModeSelection(strKey);
                 MainIndicator.IsRunning = false;
                 DisableButtons(true);
             }
@@ -44,7 +37,7 @@ namespace HRMS
 
         }
 
-        private async void btnSubmit_A_Clicked(object sender, EventArgs e)
+        private async void BtnSubmit_A_Clicked(object sender, EventArgs e)
         {
             if (this.MainIndicator.IsRunning) return;
 
@@ -72,12 +65,12 @@ namespace HRMS
                     {
                         if (App.CheckInternetConnection())
                         {
-                            await GetExpenseId();
+                            await Ontapped_GetExpenseID();
                         
                             strExpenseId1 = strExpenseId;
                             MainIndicator.IsRunning = true;
                             DisableButtons(false);
-                            await PostTravelModeExpense("I", "0");
+                            await OnSubmit(sender, e, "I", "0");
                             MainIndicator.IsRunning = false;
                             DisableButtons(true);
                         }
@@ -88,7 +81,7 @@ namespace HRMS
                     {
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await PostTravelModeExpense("I", "0");
+                        await OnSubmit(sender, e, "I", "0");
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }
@@ -98,7 +91,7 @@ namespace HRMS
                 {
                     MainIndicator.IsRunning = true;
                     DisableButtons(false);
-                    await PostTravelModeExpense("U", this.btnSubmit_A.ClassId);
+                    await OnSubmit(sender, e, "U", this.btnSubmit_A.ClassId);
                     MainIndicator.IsRunning = false;
                     DisableButtons(true);
                     this.btnSubmit_A.Text = "Save";
@@ -108,7 +101,7 @@ namespace HRMS
             this.btnSubmit_A.IsEnabled = true;
         }
 
-        private async void btnSubmit_B_Clicked(object sender, EventArgs e)
+        private async void BtnSubmit_B_Clicked(object sender, EventArgs e)
         {
             if (this.MainIndicator.IsRunning) return;
 
@@ -134,12 +127,12 @@ namespace HRMS
                     {
                         if (App.CheckInternetConnection())
                         {
-                            await GetExpenseId();
+                            await Ontapped_GetExpenseID();
                          
                             strExpenseId1 = strExpenseId;
                                 MainIndicator.IsRunning = true;
                                 DisableButtons(false);
-                                await PostLocalConveyanceExpense("I", "0");
+                                await OnSubmitB(sender, e, "I", "0");
                                 MainIndicator.IsRunning = false;
                                 DisableButtons(true);
                         }
@@ -152,7 +145,7 @@ namespace HRMS
                    {
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await PostLocalConveyanceExpense("I", "0");
+                        await OnSubmitB(sender, e, "I", "0");
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }
@@ -162,7 +155,7 @@ namespace HRMS
                 {
                     MainIndicator.IsRunning = true;
                     DisableButtons(false);
-                    await PostLocalConveyanceExpense("U", this.btnSubmit_B.ClassId);
+                    await OnSubmitB(sender, e, "U", this.btnSubmit_B.ClassId);
                     MainIndicator.IsRunning = false;
                     DisableButtons(true);
                     this.btnSubmit_B.Text = "Save";

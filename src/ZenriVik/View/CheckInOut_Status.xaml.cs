@@ -4,15 +4,15 @@ using System.Diagnostics;
 using System.Net.Http;
 using System.Threading.Tasks;
 using HRMS.Controls;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableRepository;
-using HRMS.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using HRMS.TableAttributes;
 using SQLite.Net;
 using HRMS.ServiceLayer;
 using System.Collections.Generic;
+using HRMS.Interface;
 
 namespace HRMS.View
 {

@@ -9,7 +9,6 @@ using HRMS.Login;
 using HRMS.TableAttributes;
 using HRMS.TableRepository;
 using HRMS.Interface;
-using HRMS.HelperClass;
 
 namespace HRMS
 {
@@ -30,6 +29,17 @@ namespace HRMS
 		public static string DeviceId = string.Empty;
 		public static string UpdateDeviceID;
 		public static int ExpenseType=0;
+
+		// used by the travel expense form (TravelExpenseForm)
+		public static LoginInfo LoginData = new LoginInfo();
+		public static string selectedExpense = string.Empty;
+		public static string BusTravelModeCode = "BS";
+		public static string PageType = string.Empty;
+		public static string GlobalLanguage = "en";
+		public static System.Resources.ResourceManager Strings
+		{
+			get { return AppResources.ResourceManager; }
+		}
 
 		public static bool IsAppResumeFlag = false;
 
@@ -65,6 +75,10 @@ namespace HRMS
         public static string Join_Dt;
         public static bool checkLogin;
 
+		// used by the dashboard (Home): the favourite pages (name -> page) and whether the server answers
+		public static System.Collections.Hashtable hashFavourites = new System.Collections.Hashtable();
+		public static ServerAccessibility ServerAccessibilityStatus = ServerAccessibility.ServerAccessible;
+
 		public App(int width, int Height,ISQLitePlatform sqlitePlatform,string dbPath, string url,string PName)
 		{
 
@@ -76,6 +90,7 @@ namespace HRMS
 			DeviceWidth = width;
 			BaseURL = url;
 			pname = PName;
+			Properties["ServiceConnectionError"] = new ServiceConnError();
 
 			IDevice ivedio = DependencyService.Get<IDevice> ();
 			DeviceID = ivedio.GetIdentifier ();
@@ -185,6 +200,22 @@ namespace HRMS
 			}
 		}
 
+		// the data behind the dashboard changed (e.g. "PE": pending approvals): the dashboard shown loads its applications again
+		public static void UpdateHomeScreensData(string key)
+		{
+			NavigationPage detail = (Current.MainPage as MasterDetailPage)?.Detail as NavigationPage;
+			if (detail != null)
+			{
+				foreach (Page page in detail.Navigation.NavigationStack)
+				{
+					if (page is Home)
+					{
+						((Home)page).CallWebServiceForLeaveApplication();
+					}
+				}
+			}
+		}
+
 		public static bool CheckInternetConnection()
 		{
 			bool isInternetConnected=DependencyService.Get<IInternetConnectivity>().IsInternetConnected();
@@ -194,6 +225,13 @@ namespace HRMS
 		public static bool CheckGPSConnection()
 		{
 			return DependencyService.Get<IGPSConnectivity> ().CheckGPSConnection ();
+		}
+
+		// shows or hides the busy state of a page while it waits for the server
+		public static System.Threading.Tasks.Task BusyIndicator(bool isBusy, Page page)
+		{
+			page.IsBusy = isBusy;
+			return System.Threading.Tasks.Task.CompletedTask;
 		}
 
 		public static string GetDate(DateTime date)

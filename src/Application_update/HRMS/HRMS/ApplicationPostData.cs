@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 
 namespace HRMS
 {

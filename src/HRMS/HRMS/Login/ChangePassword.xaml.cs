@@ -1,7 +1,7 @@
 using HRMS.Controls;
 using HRMS.MenuController;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 
 using System;
 using System.Diagnostics;
@@ -9,6 +9,7 @@ using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using HRMS.Interface;
 
 
 namespace HRMS.Login

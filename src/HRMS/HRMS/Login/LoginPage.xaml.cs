@@ -1,7 +1,7 @@
 using HRMS.CustomControl;
 using HRMS.MenuController;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using HRMS.TableRepository;
 using System;
@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using HRMS.Interface;
 
 namespace HRMS.Login
 {

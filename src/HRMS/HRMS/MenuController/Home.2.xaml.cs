@@ -1,8 +1,8 @@
 using HRMS.Controls;
+using HRMS.Interface;
 using HRMS.Enum;
-using HRMS.Repository;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.View;
 using HRMS.View.Attendance_PaySlip;
 using System;
@@ -11,7 +11,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using Xamarin.Forms;
-using static HRMS.Controls.NavigationViewForMasterPage;
 
 namespace HRMS.MenuController
 {

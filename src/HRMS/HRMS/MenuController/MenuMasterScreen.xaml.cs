@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using HRMS.Interface;
 
 namespace HRMS.MenuController
 {

@@ -660,6 +660,7 @@ namespace HRMS.ServiceLayer
         {
             public bool Flag { get; set; }
             public string Message { get; set; }
+            public string Success { get; set; }
         }
         #endregion
 
@@ -1100,6 +1101,7 @@ namespace HRMS.ServiceLayer
         public class DateTimeEventArgs : EventArgs
         {
             public DateTime DateTime { get; set; }
+            public HRMS.Enum.ActionType ActionType { get; set; }
         }
 
         public class SpecialDate
@@ -1250,6 +1252,8 @@ namespace HRMS.ServiceLayer
             public Color BgColor { get; set; }
             public string Approve_tapid { get; set; }
             public string Reject_tapid { get; set; }
+            public int SeqNo { get; set; }
+            public string Application { get; set; }
         }
 
         public class LCEGLst
@@ -1813,6 +1817,7 @@ namespace HRMS.ServiceLayer
             public bool ImageVisibity { get; set; }
             public string AttachementFileExt { get; set; }
             public string PdfAttachMent { get; set; }
+            public string Warning { get; set; }
         }
 
         public class RootObjectTravelOther
@@ -1966,6 +1971,8 @@ namespace HRMS.ServiceLayer
             public string AttachmentFileBytes { get; set; }
             public string HasAttachmentFile { get; set; }
             public string AttachFileExt { get; set; }
+            public int NoOfDays { get; set; }
+            public decimal GradeAmount { get; set; }
         }
         #endregion
 
@@ -2227,5 +2234,14 @@ namespace HRMS.ServiceLayer
 
 
 
+    }
+}
+
+namespace HRMS.Enum
+{
+    // How a calendar change was asked for (DateTimeEventArgs.ActionType).
+    public enum ActionType
+    {
+        Command
     }
 }

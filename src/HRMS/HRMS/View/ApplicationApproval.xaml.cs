@@ -2,7 +2,7 @@ using FFImageLoading.Forms;
 using HRMS.Controls;
 using HRMS.Interface;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using HRMS.TableRepository;
 using Newtonsoft.Json;

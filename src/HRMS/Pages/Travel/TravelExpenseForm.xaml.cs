@@ -1,18 +1,9 @@
 using FFImageLoading.Forms;
+using HRMS.Controls;
 using FFImageLoading.Transformations;
-using HRMS.Config.API_Function;
-using HRMS.Config.AppConnect;
-using HRMS.Config.AppData;
-using HRMS.Config.AppData.Internet;
-using HRMS.Config.AppData.KeyValues;
-using HRMS.Config.AppData.KeyValues.Travel;
-using HRMS.Config.AppModal;
-using HRMS.Config.AppResource;
-using HRMS.Config.AppResource.Resource_KeyValues;
-using HRMS.Config.AppResource.Resource_KeyValues.Travel;
-using HRMS.Config.DB;
-using HRMS.Config.PageNavigation;
 using Plugin.Media;
+using Plugin.FilePicker;
+using Plugin.Permissions.Abstractions;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -699,7 +690,7 @@ namespace HRMS
 
                     {
                         Directory = "HRMS",
-                        Name = App.EmployeeID + "_Travel_Camera",
+                        Name = App.MyEmployeeId + "_Travel_Camera",
                         CustomPhotoSize = 60,
                         AllowCropping = true,
                     };

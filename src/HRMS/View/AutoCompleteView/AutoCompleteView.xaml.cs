@@ -1,5 +1,5 @@
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using System;
 using System.Collections.Generic;
 using System.Linq;

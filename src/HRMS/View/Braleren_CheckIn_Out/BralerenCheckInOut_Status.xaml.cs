@@ -7,10 +7,10 @@ using HRMS.TableRepository;
 using System.Threading.Tasks;
 using HRMS.Controls;
 using HRMS.ServiceLayer;
-using HRMS.View.Mark_Attendance;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using HRMS.Interface;
 
 namespace HRMS.View.Braleren_CheckIn_Out
 {

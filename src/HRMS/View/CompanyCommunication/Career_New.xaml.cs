@@ -1,6 +1,6 @@
 using HRMS.Controls;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using HRMS.TableRepository;
 using System;
@@ -11,6 +11,7 @@ using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using HRMS.Interface;
 
 namespace HRMS.View.CompanyCommunication
 {

@@ -1,10 +1,12 @@
-using HRMS.ServiceLayer.ServiceClasses;
+using HRMS.ServiceLayer;
+using static HRMS.ServiceLayer.ServiceClasses;
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using HRMS.Interface;
 
 namespace HRMS.View.CompanyCommunication
 {

@@ -6,15 +6,12 @@ using System.Net;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using HRMS.Controls;
-using HRMS.Controls.DynamicChart;
-using HRMS.Droid_Dependency_Interface;
 using HRMS.MenuController;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using HRMS.View.Accounting;
-using HRMS.View.LeaveManagement;
+using HRMS.Interface;
 
 namespace HRMS.View.CompanyCommunication
 {

@@ -1,9 +1,8 @@
-using com.refractored;
 using HRMS.Controls;
 using HRMS.Interface;
 using HRMS.MenuController;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using Newtonsoft.Json;
 using System;

@@ -1,7 +1,7 @@
 using HRMS.Controls;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.TouchEffects;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -77,8 +77,8 @@ namespace HRMS
 					if (RstRoot.Flag)
 					{
 						HelperToast.ShortMessage(RstRoot.Message);
-						await GetPersonalConvayanceExpense();
-						await GetTravelSummary();
+						await LoadingContentAsyncE();
+						await getExpenseSummary();
 						ClearEContent();
 						if (GrandLstE.IsVisible)
 						{
@@ -169,8 +169,8 @@ namespace HRMS
 					if (RstRoot.Flag)
 					{
 						HelperToast.ShortMessage(RstRoot.Message);
-						await GetTravelOtherExpense();
-						await GetTravelSummary();
+						await LoadingContentAsyncF();
+						await getExpenseSummary();
 						ClearFContent();
 
 						if (GrandLstF.IsVisible)
@@ -190,37 +190,6 @@ namespace HRMS
 					await DisplayAlert(AppResources.LError, AppResources.LServerError, "OK");
 				}
 				RstRoot = null;
-			}
-			catch (System.Net.WebException ex)
-			{
-				if (ex != null)
-				{
-					await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
-					await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", ex.StackTrace);
-				}
-				ex = null;
-			}
-		}
-		private async Task GetTravelOtherExpense()
-		{
-			try
-			{
-				var RstRoot = await GetResponseFromWebService.GetResponsePostData<RootObjectTravelExpense>(ServiceURL.GetTravelOtherExpense, strExpenseId1);
-				if (RstRoot != null)
-				{
-					if (RstRoot.Flag)
-					{
-						double e = 0;
-						for (int i = 0; i < RstRoot.PsTravelOtherExpense.Count; i++)
-						{
-							e = e + RstRoot.PsTravelOtherExpense[i].TourOtherExpenseAmount;
-						}
-						TxtTotalFE.Text = e.ToString("F2");
-						LsTravelE.BindingContext = RstRoot;
-						LsTravelF.BindingContext = RstRoot;
-						RstRoot = null;
-					}
-				}
 			}
 			catch (System.Net.WebException ex)
 			{

@@ -5,7 +5,7 @@ using SQLite.Net.Interop;
 using HRMS.TableAttributes;
 using System;
 using HRMS.Controls;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 
 namespace HRMS
 {

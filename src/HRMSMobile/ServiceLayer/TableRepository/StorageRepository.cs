@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using HRMS.TableAttributes;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using SQLite.Net;
 using SQLite.Net.Interop;
 using SQLite.Net.Async;

@@ -1,6 +1,7 @@
 using System;
-using HRMS.Model;
-using HRMS.ServiceLayer.ServiceClasses;
+using System.Threading.Tasks;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -16,7 +17,7 @@ namespace HRMS
 {
     public partial class TravelExpenseForm
     {
-        async void Ontapped_GetExpenseID()
+        async Task Ontapped_GetExpenseID()
         {
             try
             {
@@ -59,7 +60,7 @@ namespace HRMS
             }
         }
 
-        async void TravelModeSelection(string TravelModeKey)
+        async Task TravelModeSelection(string TravelModeKey)
         {
             try
             {
@@ -100,7 +101,7 @@ namespace HRMS
             }
         }
 
-        async void TravelClass_APopulate()
+        async Task TravelClass_APopulate()
         {
             try
             {
@@ -139,7 +140,7 @@ namespace HRMS
             }
         }
 
-        async void OtherExpenseFill()
+        async Task OtherExpenseFill()
         {
             try
             {
@@ -197,7 +198,7 @@ namespace HRMS
                         if (Obj.Flag)
                         {
 
-                            await DisplayAlert(AppResources.LInformation, Obj.Message, "OK");
+                            await DisplayAlert(AppResources.LMessage, Obj.Message, "OK");
                             if (OtherType_F.SelectedIndex == -1 || OtherType_F.SelectedIndex == 0)
                             {
                                 await Navigation.PopModalAsync();
@@ -226,7 +227,7 @@ namespace HRMS
                 }
                 catch
                 {
-                    await DisplayAlert(AppResources.LAlert, AppResources.LNoInternet, "OK");
+                    await DisplayAlert(AppResources.LAlert, AppResources.LInternetConnection, "OK");
                 }
         }
     }

@@ -1,13 +1,8 @@
-using HRMS.Classes;
 using HRMS.Controls;
 using HRMS.Enum;
-using HRMS.Helpers;
-using HRMS.Model;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.SQLite;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.View.Attendance_PaySlip;
 using Plugin.Media.Abstractions;
-using Rg.Plugins.Popup.Services;
 using SQLite.Net;
 using System;
 using System.Collections.Generic;
@@ -21,16 +16,12 @@ using Plugin.Geolocator;
 using HRMS.Interface;
 using System.Windows.Input;
 using System.Diagnostics;
-using HRMS.Services;
-using HRMS.Services.UtilityServices;
-using HRMS.Behaviour;
 
 using HRMS.View.CompanyCommunication;
 using Plugin;
 using HRMS.View.Notification;
 using Xamarin.Forms.Internals;
 using HRMS.View.Miscellaneous;
-using HRMS.View.Travel;
 
 namespace HRMS.MenuController
 {

@@ -7,7 +7,7 @@ using HRMS.TableAttributes;
 using HRMS.Controls;
 using SQLite.Net.Attributes;
 using System.Linq;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 
 namespace HRMS
 {

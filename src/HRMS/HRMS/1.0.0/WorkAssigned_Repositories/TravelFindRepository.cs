@@ -5,7 +5,7 @@ using SQLite.Net.Interop;
 using Xamarin.Forms;
 using HRMS.TableAttributes;
 using HRMS.Controls;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 namespace HRMS
 {
     public class TravelFindRepository

@@ -1,10 +1,8 @@
 using HRMS.Controls;
 using HRMS.Interface;
 using HRMS.MenuController;
-using HRMS.Service;
-using HRMS.Service.Model.Dashboard;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

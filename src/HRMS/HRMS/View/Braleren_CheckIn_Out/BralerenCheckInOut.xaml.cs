@@ -1,11 +1,10 @@
 using HRMS.Controls;
 using HRMS.Interface;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using HRMS.TableRepository;
 using HRMS.View;
-using HRMS.ViewModel;
 using Newtonsoft.Json;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;

@@ -1,5 +1,4 @@
 using System;
-using HRMS.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,12 +1,8 @@
 using HRMS.CustomControl;
-using HRMS.Helper;
 using HRMS.Interface;
-using HRMS.Models;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.ServiceLayer.ServiceInterfaces;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Globalization;
 using System.Linq;
@@ -50,7 +46,7 @@ namespace HRMS
                     await MainScroll.ScrollToAsync(AMainStack, ScrollToPosition.Start, true);
                 }
 
-                var ExpenseData = (from row in TravelExpensetemp where row.ExpenseID == checkExpenseID select row).First();
+                var ExpenseData = (from row in TravelExpensetemp where row.TravelModeExpenseID == checkExpenseID select row).First();
 
                 DpckrTravelDate_A.Date = DateTime.ParseExact(ExpenseData.ExpenseDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 for (int i = 0; i < PckrTravelMode_A.Items.Count; i++)
@@ -67,7 +63,7 @@ namespace HRMS
                             pckrTravelClass_A.Items.Clear();
                             if (DicTraveClass_A.Count == 0)
                             {
-                                await GetTravelClass(g);
+                                await TravelModeSelection(g);
 
                             }
                         }
@@ -144,7 +140,7 @@ namespace HRMS
                     MaxImage_B.Source = "minus.png";
                 }
 
-                var ExpenseData = (from row in LocalConvayance where row.ExpenseID == checkExpenseID select row).First();
+                var ExpenseData = (from row in LocalConvayance where row.TravelModeExpenseID == checkExpenseID select row).First();
 
                 DpckrTravelDate_B.Date = DateTime.ParseExact(ExpenseData.ExpenseDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
@@ -225,7 +221,7 @@ namespace HRMS
                     MaxImage_C.Source = "minus.png";
                 }
 
-                var ExpenseData = (from row in LodgingExpense where row.ExpenseID == checkExpenseID select row).First();
+                var ExpenseData = (from row in LodgingExpense where row.TravelLoadgingExpenseID == checkExpenseID select row).First();
 
                 DpckrExpense_C.Date = DateTime.ParseExact(ExpenseData.ExpenseDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
@@ -309,7 +305,7 @@ namespace HRMS
                     MaxImage_D.Source = "minus.png";
                 }
 
-                var ExpenseData = (from row in TravelMeal where row.ExpenseID == checkExpenseID select row).First();
+                var ExpenseData = (from row in TravelMeal where row.TravelMealExpenseID == checkExpenseID select row).First();
 
                 DpckrExpense_D.Date = DateTime.ParseExact(ExpenseData.ExpenseDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 if (ExpenseData.withBill != null)
@@ -398,11 +394,11 @@ namespace HRMS
                     MaxImage_E.Source = "minus.png";
                 }
 
-                var ExpenseData = (from row in PersonalConvayance where row.ExpenseID == checkExpenseID select row).First();
+                var ExpenseData = (from row in PersonalConvayance where row.TravelOtherlExpenseID == checkExpenseID select row).First();
 
-                DpckrExpense_E.Date = DateTime.ParseExact(ExpenseData.PersonalConvayanceExpenseRow.ExpenseDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                DpckrExpense_E.Date = DateTime.ParseExact(ExpenseData.ExpenseDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 var index = 0;
-                var VehType = (from trow in DicVehichleType where trow.Value == ExpenseData.PersonalConvayanceExpenseRow.VehicleType select trow).FirstOrDefault();
+                var VehType = (from trow in DicVehichleType where trow.Value == ExpenseData.VehicleTypeID select trow).FirstOrDefault();
                 var VehicalType = VehType.Key;
 
                 for (int i = 0; i < PckVehicalType_E.Items.Count; i++)
@@ -414,33 +410,33 @@ namespace HRMS
                     }
                 }
                 PckVehicalType_E.SelectedIndex = index;
-                TxtAmount_E.Text = ExpenseData.PersonalConvayanceExpenseRow.ExpenseAmount;
-                EditorDetails_E.Text = ExpenseData.PersonalConvayanceExpenseRow.Details;
+                TxtAmount_E.Text = ExpenseData.ExpenseAmount;
+                EditorDetails_E.Text = ExpenseData.Details;
 
-                TxtDistance_E.Text = ExpenseData.PersonalConvayanceExpenseRow.Distance;
+                TxtDistance_E.Text = ExpenseData.Distance;
 
                 btnSubmit_E.Text = "Update";
                 btnSubmit_E.ClassId = classIDArr[1];
 
-                if (!string.IsNullOrEmpty(ExpenseData.PersonalConvayanceExpenseRow.AttachementLink))
+                if (!string.IsNullOrEmpty(ExpenseData.AttachementLink))
                 {
                     ImgAttachment_E_PlaceHolder.IsVisible = false;
                     ImgAttachment_E_Name.IsVisible = true;
-                    ImgAttachment_E_Name.Text = ExpenseData.PersonalConvayanceExpenseRow.AttachementFileName + ExpenseData.PersonalConvayanceExpenseRow.AttachementFileExt;
+                    ImgAttachment_E_Name.Text = ExpenseData.AttachementFileName + ExpenseData.AttachementFileExt;
 
-                    if (!string.IsNullOrEmpty(ExpenseData.PersonalConvayanceExpenseRow.AttachementFileExt) && ExpenseData.PersonalConvayanceExpenseRow.AttachementFileExt.ToLower().Contains("pdf"))
+                    if (!string.IsNullOrEmpty(ExpenseData.AttachementFileExt) && ExpenseData.AttachementFileExt.ToLower().Contains("pdf"))
                     {
                         ImgAttachment_E.Source = ImageSource.FromFile("pdf");
-                        EditImageExt = ExpenseData.PersonalConvayanceExpenseRow.AttachementFileExt;
-                        EditImageName = ExpenseData.PersonalConvayanceExpenseRow.AttachementFileName;
-                        EditAttachedImage = await DependencyService.Get<IGetImageBytes>().GetImageByte(ExpenseData.PersonalConvayanceExpenseRow.PdfAttachMent);
+                        EditImageExt = ExpenseData.AttachementFileExt;
+                        EditImageName = ExpenseData.AttachementFileName;
+                        EditAttachedImage = await DependencyService.Get<IGetImageBytes>().GetImageByte(ExpenseData.PdfAttachMent);
                     }
                     else
                     {
-                        ImgAttachment_E.Source = ExpenseData.PersonalConvayanceExpenseRow.AttachementLink;
-                        EditImageExt = ExpenseData.PersonalConvayanceExpenseRow.AttachementFileExt;
-                        EditImageName = ExpenseData.PersonalConvayanceExpenseRow.AttachementFileName;
-                        EditAttachedImage = await DependencyService.Get<IGetImageBytes>().GetImageByte(ExpenseData.PersonalConvayanceExpenseRow.AttachementLink);
+                        ImgAttachment_E.Source = ExpenseData.AttachementLink;
+                        EditImageExt = ExpenseData.AttachementFileExt;
+                        EditImageName = ExpenseData.AttachementFileName;
+                        EditAttachedImage = await DependencyService.Get<IGetImageBytes>().GetImageByte(ExpenseData.AttachementLink);
                     }
                 }
                 else
@@ -482,7 +478,7 @@ namespace HRMS
                     MaxImage_F.Source = "minus.png";
                 }
 
-                var ExpenseData = (from row in TravelTour where row.ExpenseID == checkExpenseID select row).First();
+                var ExpenseData = (from row in TravelTour where row.TourOtherlExpenseID == checkExpenseID select row).First();
 
                 DpckrExpense_F.Date = DateTime.ParseExact(ExpenseData.ExpenseDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 

@@ -9,11 +9,8 @@ using Xamarin.Forms.Xaml;
 using Plugin.Geolocator;
 using Plugin.Media;
 
-using HRMS.Model;
-using HRMS.ViewModel;
 using Newtonsoft.Json;
 
-using HRMS.Repository;
 using Rg.Plugins.Popup.Extensions;
 
 using FFImageLoading.Forms;
@@ -46,7 +43,7 @@ namespace HRMS
 
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await DeleteTravelMode(code[1]);
+                        await onDeleteTravelModeClicked(code[1]);
 
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
@@ -66,7 +63,7 @@ namespace HRMS
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
 
-                        await DeleteLocalConveyance(code[1]);
+                        await onDeleteLocalConvayanceClicked(code[1]);
 
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
@@ -86,7 +83,7 @@ namespace HRMS
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
 
-                        await DeleteTravelLodging(code[1]);
+                        await DeleteLodgingExpense(code[1]);
 
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
@@ -105,7 +102,7 @@ namespace HRMS
 
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await DeleteTravelMeals(code[1]);
+                        await DeleteMealsExpense(code[1]);
 
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
@@ -125,7 +122,7 @@ namespace HRMS
 
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await DeletePersonalConvayance(code[1]);
+                        await DeletePersonalConvayanceExpense(code[1]);
 
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
@@ -144,7 +141,7 @@ namespace HRMS
 
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await DeleteTravelOther(code[1]);
+                        await DeleteOtherExpense(code[1]);
 
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);

@@ -3,11 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using HRMS.CustomControl;
-using HRMS.Helpers;
 using HRMS.Interface;
-using HRMS.Models;
-using HRMS.Service;
-using HRMS.View.NavigationMenu;
 using Newtonsoft.Json;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -18,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace HRMS
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TravelExpenseForm : ContentPage
     {
         async Task UploadFile(int ExpenseType)

@@ -1,8 +1,5 @@
 using HRMS.Controls;
-using HRMS.Helpers;
-using HRMS.Models;
-using HRMS.Repository;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using System;
 using System.Collections.Generic;
@@ -43,7 +40,7 @@ namespace HRMS
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
                         await GetTravelModeExpense();
-                        await GetTravelSummary();
+                        await getExpenseSummary();
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }
@@ -132,8 +129,8 @@ namespace HRMS
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
                         if (DicTraveClass_B.Count <= 0)
-                            await GetTravelClass_B();
-                        await GetLocalConveyanceExpense();
+                            await TravelClass_APopulate();
+                        await GetLocalConvayanceExpense();
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }
@@ -334,7 +331,7 @@ namespace HRMS
 
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await GetTravelMealsExpense();
+                        await GetTravelMealExpense();
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }
@@ -424,7 +421,7 @@ namespace HRMS
 
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await GetPersonalConvayanceExpense();
+                        await LoadingContentAsyncE();
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }
@@ -529,8 +526,8 @@ namespace HRMS
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
                         if (DicOtherType_F.Count <= 0)
-                            await GetTravelOtherType();
-                        await GetTravelOtherExpense();
+                            await OtherExpenseFill();
+                        await LoadingContentAsyncF();
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }

@@ -3,14 +3,12 @@ using System;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using HRMS.View.Travel;
 
 namespace HRMS
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)] 	
 	public partial class TravelExpenseForm : ContentPage
 	{		
-		private async void BSubmit_C_Clicked(object sender, EventArgs e)
+		private async void BtnSubmit_C_Clicked(object sender, EventArgs e)
 		{
 			if (!MainIndicator.IsRunning)
 			{
@@ -71,11 +69,11 @@ namespace HRMS
 						{
 							if (App.CheckInternetConnection())
 							{
-								await GetExpenseId();
+								await Ontapped_GetExpenseID();
 								strExpenseId1 = strExpenseId;
 								MainIndicator.IsRunning = true;
 								DisableButtons(false);
-								await PostTravelLodgingExpense("I", "0");
+								await SubmitLodging("I", "0");
 								MainIndicator.IsRunning = false;
 								DisableButtons(true);
 							}
@@ -88,7 +86,7 @@ namespace HRMS
 						{
 							MainIndicator.IsRunning = true;
 							DisableButtons(false);
-							await PostTravelLodgingExpense("I", "0");
+							await SubmitLodging("I", "0");
 							MainIndicator.IsRunning = false;
 							DisableButtons(true);
 						}
@@ -98,7 +96,7 @@ namespace HRMS
 				{
 					MainIndicator.IsRunning = true;
 					DisableButtons(false);
-					await PostTravelLodgingExpense("U", btnSubmit_C.ClassId);
+					await SubmitLodging("U", btnSubmit_C.ClassId);
 					MainIndicator.IsRunning = false;
 					DisableButtons(true);
 					btnSubmit_C.Text = "Save";
@@ -107,7 +105,7 @@ namespace HRMS
 			}	
 				
 		}
-		private async void BSubmit_D_Clicked(object sender, EventArgs e)
+		private async void BtnSubmit_D_Clicked(object sender, EventArgs e)
 		{
 			if (!MainIndicator.IsRunning)
 			{
@@ -142,11 +140,11 @@ namespace HRMS
 					{
 						if (App.CheckInternetConnection())
 						{
-							await GetExpenseId();
+							await Ontapped_GetExpenseID();
 							strExpenseId1 = strExpenseId;
 							MainIndicator.IsRunning = true;
 							DisableButtons(false);
-							await PostTravelMealsExpense("I", "0");
+							await SubmitMeals("I", "0");
 							MainIndicator.IsRunning = false;
 							DisableButtons(true);
 						}
@@ -159,7 +157,7 @@ namespace HRMS
 					{
 						MainIndicator.IsRunning = true;
 						DisableButtons(false);
-						await PostTravelMealsExpense("I", "0");
+						await SubmitMeals("I", "0");
 						MainIndicator.IsRunning = false;
 						DisableButtons(true);
 					}
@@ -168,7 +166,7 @@ namespace HRMS
 				{
 					MainIndicator.IsRunning = true;
 					DisableButtons(false);
-					await PostTravelMealsExpense("U", btnSubmit_D.ClassId);
+					await SubmitMeals("U", btnSubmit_D.ClassId);
 					MainIndicator.IsRunning = false;
 					btnSubmit_D.Text = "Save";
 					DisableButtons(true);

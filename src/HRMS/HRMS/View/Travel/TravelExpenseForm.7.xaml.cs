@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using HRMS.Model;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Extensions;
@@ -11,7 +10,7 @@ namespace HRMS
 {
     public partial class TravelExpenseForm : ContentPage
     {
-        private async void OnSaveClicked_E(object sender, EventArgs args)
+        private async void BtnSubmit_E_Clicked(object sender, EventArgs args)
         {
             if (!MainIndicator.IsRunning)
             {
@@ -76,12 +75,12 @@ namespace HRMS
                     {
                         if (App.CheckInternetConnection())
                         {
-                            await GetExpenseId();
+                            await Ontapped_GetExpenseID();
                             strExpenseId1 = strExpenseId;
 
                             MainIndicator.IsRunning = true;
                             DisableButtons(false);
-                            await PostPersonalConvayanceExpense("I", "0");
+                            await OnAppendtravelModeExpense("I", "0");
                             MainIndicator.IsRunning = false;
                             DisableButtons(true);
                         }
@@ -94,7 +93,7 @@ namespace HRMS
                     {
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await PostPersonalConvayanceExpense("I", "0");
+                        await OnAppendtravelModeExpense("I", "0");
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }
@@ -103,7 +102,7 @@ namespace HRMS
                 {
                     MainIndicator.IsRunning = true;
                     DisableButtons(false);
-                    await PostPersonalConvayanceExpense("U", btnSubmit_E.ClassId);
+                    await OnAppendtravelModeExpense("U", btnSubmit_E.ClassId);
                     MainIndicator.IsRunning = false;
                     DisableButtons(true);
                     btnSubmit_E.Text = "Save";
@@ -112,7 +111,7 @@ namespace HRMS
             }
         }
 
-        private async void OnSaveClicked_F(object sender, EventArgs args)
+        private async void BtnSubmit_F_Clicked(object sender, EventArgs args)
         {
             if (!MainIndicator.IsRunning)
             {
@@ -156,12 +155,12 @@ namespace HRMS
                     {
                         if (App.CheckInternetConnection())
                         {
-                            await GetExpenseId();
+                            await Ontapped_GetExpenseID();
                             strExpenseId1 = strExpenseId;
 
                             MainIndicator.IsRunning = true;
                             DisableButtons(false);
-                            await PostTravelOtherExpense("I", "0");
+                            await OnAddOtherEntry("I", "0");
                             MainIndicator.IsRunning = false;
                             DisableButtons(true);
                         }
@@ -174,7 +173,7 @@ namespace HRMS
                     {
                         MainIndicator.IsRunning = true;
                         DisableButtons(false);
-                        await PostTravelOtherExpense("I", "0");
+                        await OnAddOtherEntry("I", "0");
                         MainIndicator.IsRunning = false;
                         DisableButtons(true);
                     }
@@ -184,7 +183,7 @@ namespace HRMS
                 {
                     MainIndicator.IsRunning = true;
                     DisableButtons(false);
-                    await PostTravelOtherExpense("U", btnSubmit_F.ClassId);
+                    await OnAddOtherEntry("U", btnSubmit_F.ClassId);
                     MainIndicator.IsRunning = false;
                     DisableButtons(true);
                     btnSubmit_F.Text = "Save";

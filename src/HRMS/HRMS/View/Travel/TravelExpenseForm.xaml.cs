@@ -1,21 +1,7 @@
-using HRMS.Model;
-using HRMS.Model.Miscellaneous;
-using HRMS.Model.HR;
-using HRMS.Model.Location;
-using HRMS.Model.Login;
-using HRMS.Model.ModelClasses;
-using HRMS.Model.Org;
-using HRMS.Model.PayRoll;
-using HRMS.Model.TimeSheet;
-using HRMS.Model.Tool;
-using HRMS.Model.Travel;
 using HRMS.CustomControl;
-using HRMS.CustomControls;
 using HRMS.Interface;
-using HRMS.Layout.Base;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.ServiceLayer.ServiceInterface;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Newtonsoft.Json;
 using Plugin.Geolocator;
 using Plugin.Media;
@@ -27,7 +13,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
-using FFImageLoading.Work;
 using System.Net.Http;
 using System.Net.Http.Headers;
 
@@ -49,15 +34,15 @@ namespace HRMS
             {
                 if (AttachmentType.Equals("Camera"))
                 {
-                    await CameraTapped(App.ExpenseType);
+                    await TakeExpensePhoto(App.ExpenseType);
                 }
                 else if (AttachmentType.Equals("PDF"))
                 {
-                    await PdfTapped(App.ExpenseType);
+                    await UploadFile(App.ExpenseType);
                 }
                 else if (AttachmentType.Equals("Gallery"))
                 {
-                    await GalleryTapped(App.ExpenseType);
+                    await UploadFileProof(App.ExpenseType);
                 }
 
             }
@@ -66,11 +51,11 @@ namespace HRMS
             {
                 if (App.ExpenseType != 0)  //1st condition gets satisied if the expense form was opened from tths particular expense after exiting it previously    
                 {
-                    await ExpeseSelectionChanged(App.ExpenseType);       // This is the particular expense(A to F) that was opened.
+                    await ExpeseSelectionChanged(App.ExpenseType + 1);       // This is the particular expense(A to F) that was opened.
                 }
                 else     //2nd condition gets satisfied if the app is being opened from the page before Main_ExpenseApplication meaning a fresh start and not after exiting some expense form
                 {
-                    await ExpeseSelectionChanged(0);   // so we call the selction changed here itself, because the expense type selection picker default value index is 0 ie, after taking the dafult value. this will give the SelectedIndex as 0.
+                    await ExpeseSelectionChanged(1);   // so we call the selction changed here itself, because the expense type selection picker default value index is 0 ie, after taking the dafult value. this will give the SelectedIndex as 0.
                 }
 
 
@@ -189,9 +174,9 @@ namespace HRMS
                 if (App.CheckInternetConnection())
                 {
                     if (this.DicTraveClass_B.Count <= 0)
-                        await this.GetTravelClass_B();
+                        await this.TravelClass_APopulate();
                     if (this.DicOtherType_F.Count <= 0)
-                        await this.GetTravelOtherType();
+                        await this.OtherExpenseFill();
                 }
 
                 if (this.PckrIsBill_D.Items.Count == 0)
@@ -280,12 +265,12 @@ namespace HRMS
 
             //Enabling the buttons that for the actual submission of any kind of attachment
 
-            this.BtnBrowse_A.Clicked += BtnBrowseClicked;
-            this.BtnBrowse_B.Clicked += BtnBrowseClicked;
-            this.BtnBrowse_E.Clicked += BtnBrowseClicked;
-            this.BtnBrowse_C.Clicked += BtnBrowseClicked;
-            this.BtnBrowse_D.Clicked += BtnBrowseClicked;
-            this.BtnBrowse_F.Clicked += BtnBrowseClicked;
+            this.BtnBrowse_A.Clicked += OnBrowse_A_B_C_D_E_F;
+            this.BtnBrowse_B.Clicked += OnBrowse_A_B_C_D_E_F;
+            this.BtnBrowse_E.Clicked += OnBrowse_A_B_C_D_E_F;
+            this.BtnBrowse_C.Clicked += OnBrowse_A_B_C_D_E_F;
+            this.BtnBrowse_D.Clicked += OnBrowse_A_B_C_D_E_F;
+            this.BtnBrowse_F.Clicked += OnBrowse_A_B_C_D_E_F;
 
             this.TxtAmount_A.EntryTextChanged += TxtAmount_A_TextChanged;
             this.TxtAmount_B.EntryTextChanged += TxtAmount_B_TextChanged;

@@ -7,7 +7,7 @@ using HRMS.ServiceLayer;
 using HRMS.TableAttributes;
 using Xamarin.Forms;
 using HRMS.TableRepository;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using System.Collections.ObjectModel;
 using Xamarin.Forms.Xaml;
 using HRMS.Controls;

@@ -4,23 +4,17 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using HRMS.CommonClasses;
-using HRMS.Helpers;
-using HRMS.Service.ServiceInterface;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ResponseModel;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
 using Plugin.Geolocator;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using HRMS.Model;
 using System.Diagnostics;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using HRMS.Exception;
 using System.Net.NetworkInformation;
 namespace HRMS
 {
@@ -326,9 +320,9 @@ namespace HRMS
                                 item.EligibleAmount = "0.00";
                             }
 
-                            if (String.IsNullOrEmpty(item.ApproveAmount))
+                            if (String.IsNullOrEmpty(item.ApprovedAmount))
                             {
-                                item.ApproveAmount = "0.00";
+                                item.ApprovedAmount = "0.00";
                             }
 
                             if (String.IsNullOrEmpty(item.ExpenseAmount))
@@ -359,7 +353,7 @@ namespace HRMS
                                 item.OtherTypeID = OtherTypeLst.FirstOrDefault(x => x.Key == item.OtherTypeID).Value;
                             }
                                       
-                            item.TravelOtherExpenseID = "E_" + item.TravelOtherExpenseID;
+                            item.TourOtherlExpenseID = "E_" + item.TourOtherlExpenseID;
                             item.HeaderColor = Color.FromRgba(126, 126, 126, 50);
                             item.Visibility = String.IsNullOrEmpty(item.Warning) ? false : true;
                             item.ClaimAmount = String.IsNullOrEmpty(item.ClaimAmount) ? "0.00" : item.ClaimAmount;
@@ -406,7 +400,7 @@ namespace HRMS
                 }
                 else
                 {
-                    await DisplayAlert(AppResources.LError, AppResources.LServerError, AppResources.LOk);
+                    await DisplayAlert(AppResources.LError, AppResources.LServerError, "OK");
                 }
 
             }
@@ -414,7 +408,7 @@ namespace HRMS
             {
                 try
                 {
-                    await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, AppResources.LOk);
+                    await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                     await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", webEx.StackTrace);
                     webEx = null;
                 }

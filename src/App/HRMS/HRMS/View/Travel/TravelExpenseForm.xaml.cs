@@ -6,15 +6,13 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Media;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
 using HRMS.Controls;
-using static HRMS.Controls.DialogueBoxRespond;
-using HRMS.Model;
 using System.Net.NetworkInformation;
 using System.Net.Http;
 using OxyPlot;
 using OxyPlot.Series;
-using HRMS.Resx;
 using OxyPlot.Xamarin.Forms;
 using FFImageLoading.Forms;
 using Plugin.Geolocator.Abstractions;
@@ -128,7 +126,7 @@ namespace HRMS
                     {
                         HelperToast.ShortMessage(TResource.Message);                      
                         await GetTravelModeExpense();
-                        await GetTravelSummary();
+                        await getExpenseSummary();
                     }
                     else
                     {
@@ -156,8 +154,8 @@ namespace HRMS
                     if (TResource.Flag == true)
                     {
                         HelperToast.ShortMessage(TResource.Message);
-                        await GetLocalConveyanceExpense();
-                        await GetTravelSummary();
+                        await GetLocalConvayanceExpense();
+                        await getExpenseSummary();
                     }
                     else
                     {

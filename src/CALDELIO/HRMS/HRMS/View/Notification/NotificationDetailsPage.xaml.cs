@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Xamarin.Forms;
+using HRMS.Interface;
 
 namespace HRMS.View.Notification
 {

@@ -1,9 +1,7 @@
-using HRMS.Api.Controller;
-using HRMS.CrudOperations;
 using HRMS.CustomControl;
 using HRMS.Interface;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using System;
 using System.Collections.Generic;
@@ -12,11 +10,8 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using HRMS.Helpers;
 using HRMS.Controls;
 using HRMS.MenuController;
-using HRMS.Resources;
-using Rg.Plugins.Popup.Services;
 using System.Globalization;
 
 namespace HRMS

@@ -5,19 +5,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Net;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.Model;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
 using HRMS.Controls;
-using HRMS.DBHelper;
-using HRMS.TranslateExtension;
-using HRMS.Services;
 using System.Net.NetworkInformation;
-using HRMS.ViewModel.Travel;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Animations;
-using HRMS.Model.Travel;
-using HRMS.ViewModel;
 
 namespace HRMS
 {
@@ -34,7 +27,7 @@ namespace HRMS
                     {
                         HelperToast.ShortMessage(rootObjDelMessage.Message);
                         await GetTravelLodgingExpense();
-                        await GetTravelSummary();
+                        await getExpenseSummary();
                     }
                     else
                     {
@@ -66,8 +59,8 @@ namespace HRMS
                     if (rootObjDelMessage.Flag)
                     {
                         HelperToast.ShortMessage(rootObjDelMessage.Message);
-                        await GetTravelMealsExpense();
-                        await GetTravelSummary();
+                        await GetTravelMealExpense();
+                        await getExpenseSummary();
                     }
                     else
                     {
@@ -99,8 +92,8 @@ namespace HRMS
                     if (rootObjDelMessage.Flag)
                     {
                         HelperToast.ShortMessage(rootObjDelMessage.Message);
-                        await GetTravelOtherExpense();
-                        await GetTravelSummary();
+                        await LoadingContentAsyncF();
+                        await getExpenseSummary();
                     }
                     else
                     {
@@ -132,8 +125,8 @@ namespace HRMS
                     if (rootObjDelMessage.Flag)
                     {
                         HelperToast.ShortMessage(rootObjDelMessage.Message);
-                        await GetPersonalConvayanceExpense();
-                        await GetTravelSummary();
+                        await LoadingContentAsyncE();
+                        await getExpenseSummary();
                     }
                     else
                     {

@@ -1,6 +1,6 @@
 using System;
 using HRMS.ServiceLayer;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using HRMS.Interface;
 using HRMS.MenuController;
-using TravelClass;
 using System.Globalization;
 
 namespace HRMS

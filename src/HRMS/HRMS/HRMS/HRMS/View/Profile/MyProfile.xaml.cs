@@ -5,9 +5,10 @@ using HRMS.TableAttributes;
 using System.Threading.Tasks;
 using Plugin.Media;
 using System.Collections.Generic;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.ServiceLayer;
 using HRMS.Controls;
+using HRMS.Interface;
 
 namespace HRMS
 {

@@ -1,22 +1,12 @@
-using HRMS.Helpers;
-using HRMS.Helpers.Messages;
-using HRMS.ServiceLayer.ServiceClasses;
-using HRMS.Services;
+using static HRMS.ServiceLayer.ServiceClasses;
 using Plugin.Media;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms.Xaml;
-using static HRMS.Services.ConstEnumList;
-using static HRMS.Services.webservice;
-using HRMS.View.Travel;
-using HRMS.Affinity;
-using HRMS.Affinity.Services;
 using Xamarin.Forms;
-using HRMS.Models;
 using Plugin.Geolocator;
 using System.ComponentModel;
 using System.Net.NetworkInformation;
-using HRMS.Services.Utility;
 using Rg.Plugins.Popup.Extensions;
 
 namespace HRMS

@@ -2,16 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using HRMS.ServiceLayer.ServiceClasses;
+using static HRMS.ServiceLayer.ServiceClasses;
+using HRMS.Interface;
 using HRMS.ServiceLayer;
 using HRMS.Controls;
 using Newtonsoft.Json;
 using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using HRMS.Model;
-using HRMS.Helper;
-using HRMS.Behaviours;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using Plugin.Media.Abstractions;
@@ -84,7 +82,7 @@ namespace HRMS
                     {
                         HelperToast.ShortMessage(Result.Message);
                         await GetTravelModeExpense();
-                        await GetTravelSummary();
+                        await getExpenseSummary();
                         ClearAContent();
                         if (GrandLstA.IsVisible)
                         {
@@ -168,8 +166,8 @@ namespace HRMS
                     if (Result.Flag)
                     {
                         HelperToast.ShortMessage(Result.Message);
-                        await GetLocalConveyanceExpense();
-                        await GetTravelSummary();
+                        await GetLocalConvayanceExpense();
+                        await getExpenseSummary();
                         ClearBContent();
                         if (GrandLstB.IsVisible)
                         {
@@ -241,14 +239,14 @@ namespace HRMS
                 var json = JsonConvert.SerializeObject(postClaim);
                 EditImageName = "";
                 EditImageExt = "";
-                RootObjectExpenseId Result = await GetResponseFromWebService.GetResponsePostData<RootObjectExpenseId>(ServiceURL.PostTravelLodgingExpense, json);
+                RootObjectExpenseId Result = await GetResponseFromWebService.GetResponsePostData<RootObjectExpenseId>(ServiceURL.PostTravelLodging, json);
                 if (Result != null)
                 {
                     if (Result.Flag)
                     {
                         HelperToast.ShortMessage(Result.Message);
                         await GetTravelLodgingExpense();
-                        await GetTravelSummary();
+                        await getExpenseSummary();
                         await postBoardingLoop();
                         if (Grandlodging.IsVisible)
                         {
