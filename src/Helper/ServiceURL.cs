@@ -194,6 +194,8 @@ namespace HRMS.ServiceLayer
         public static string GetCheckiodata = App.BaseURL + "/GetODCheckIO?";
         
         public static string PostCheckiodata = App.BaseURL + "/PostODCheckIO";
+
+        public static string GeocodeURL = "http://maps.googleapis.com/maps/api/geocode/xml?latlng={0},{1}&sensor=false";
     }
   
 }

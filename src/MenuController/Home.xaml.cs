@@ -329,6 +329,7 @@ namespace HRMS.MenuController
         /// <returns></returns>
         private async Task CallWebServiceForUserProfileCheck(string EmpCode)
         {
+            await FunctionToDisplayProfileDetailsAfterLogin(EmpCode);
             ((ServiceConnError)Application.Current.Properties["ServiceConnectionError"]).GetStackRecord(AppResources.OffLineModeAlert, MethodInfo.GetCurrentMethod().DeclaringType.Name, "CallWebServiceForUserProfileCheck");
         }
         /// <summary>

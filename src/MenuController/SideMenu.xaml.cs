@@ -198,6 +198,10 @@ namespace HRMS.MenuController
 			NotificationTap.Tapped += new EventHandler(NotificationTap_Tapped);
 			masterPage.lblNotification_LABEL.GestureRecognizers.Add(NotificationTap);
 
+			TapGestureRecognizer GPSTrackingTap = new TapGestureRecognizer();
+			GPSTrackingTap.Tapped += new EventHandler(GPSTrackingTap_Tapped);
+			masterPage.lblGPSTracking_LABEL.GestureRecognizers.Add(GPSTrackingTap);
+
 			
 			TapGestureRecognizer FavoriteTap = new TapGestureRecognizer();
 			FavoriteTap.Tapped += new EventHandler(FavoriteTap_Tapped);

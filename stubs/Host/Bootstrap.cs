@@ -41,8 +41,7 @@ namespace HRMS.Host
 			DependencyService.Register<IGetImageBytes, ImageBytes>();
 			DependencyService.Register<IGeoFencingService, GeoFencingService>();
 			HelperToast.Shown += Screen.Toast;
-			if (Settings.Get("PLATFORM") == "iOS")
-				Device.OS = TargetPlatform.iOS;
+			Device.OS = Settings.Get("PLATFORM") == "iOS" ? TargetPlatform.iOS : TargetPlatform.Android;
 			Screen.ScreenWidth = new DeviceInfo().GetWidth();
 			Screen.ScreenHeight = new DeviceInfo().GetHeight();
 
@@ -50,6 +49,8 @@ namespace HRMS.Host
 			UiLoop loop = UiLoop.Install();
 			loop.Run(() => app = new App((int)Screen.ScreenWidth, (int)Screen.ScreenHeight, new SQLite.Net.Platform.Generic.SQLitePlatformGeneric(),
 				DbPath, Settings.Get("URL"), Settings.Get("PNAME", "ge")));
+			// The reverse-geocoding URL the check-in pages read: the server stand-in's own answer unless HRMS_GEOCODE_URL names another.
+			HRMS.ServiceLayer.ServiceURL.GeocodeURL = Settings.Get("GEOCODE_URL", Settings.Get("URL") + "/geocode/xml?latlng={0},{1}&sensor=false");
 			Screen.Start();
 			return app;
 		}

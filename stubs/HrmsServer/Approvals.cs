@@ -12,10 +12,11 @@ namespace HrmsServer
 			["LA"] = "LeaveLst", ["OD"] = "OnDutyLst", ["COFF"] = "COFFLst", ["MP"] = "MissPunchLst", ["LCEG"] = "LCEGLst",
 		};
 
-		/// <summary>Notification titles (AppMsgDtl.AppTypeTitle); NotificationDetailsPage sends them back without spaces as AprvType.</summary>
+		/// <summary>Notification titles (AppMsgDtl.AppTypeTitle); NotificationDetailsPage sends them back without spaces as AprvType.
+		/// Only the types that page has a list for (leave, on-duty, comp-off, miss punch) are notified.</summary>
 		static readonly Dictionary<string, string> Titles = new Dictionary<string, string>
 		{
-			["LA"] = "Leave", ["OD"] = "On Duty", ["COFF"] = "COFF", ["MP"] = "Miss Punch", ["LCEG"] = "Late Early",
+			["LA"] = "Leave", ["OD"] = "On Duty", ["COFF"] = "COFF", ["MP"] = "Miss Punch",
 		};
 
 		static string TypeFromAprvType(string t)
@@ -107,7 +108,7 @@ namespace HrmsServer
 			{
 				string approver = q.Q("EmpCd") != "" ? q.Q("EmpCd") : q.Q("UserId");
 				var list = new List<AppMsgDtl>();
-				foreach (var type in ListNames.Keys)
+				foreach (var type in Titles.Keys)
 				{
 					int n = PendingFor(s, approver, type).Count;
 					if (n == 0) continue;

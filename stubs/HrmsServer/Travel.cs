@@ -332,7 +332,7 @@ namespace HrmsServer
 					TravelLoadgingExpenseID = l.LineID, ExpenseDate = l.ExpenseDate, ExpenseFromDate = l.FromDate, ExpenseToDate = l.ToDate, CityID = l.CityID,
 					CityName = Name(s.S.cities, l.CityID), ExpenseAmount = Store.Money(AmountOf(s, l)), ApproveAmount = Store.Money(l.ApprovedAmount),
 					EligibleAmount = Store.Money(EligibleOf(s, l)), ClaimAmount = Store.Money(AmountOf(s, l)), Warning = Warning(s, l), Details = l.Details ?? "",
-					AttachmentLink = Link(q, l), AttachmentFileName = l.AttachName ?? "", AttachmentFileExt = l.AttachExt ?? "",
+					AttachmentLink = Link(q, l), AttachmentFileName = FileBase(l), AttachmentFileExt = FileExt(l),
 				}).ToList();
 				return res;
 			});
@@ -347,7 +347,7 @@ namespace HrmsServer
 					TravelMealExpenseID = l.LineID, ExpenseDate = l.ExpenseDate, CityID = l.CityID, CityName = Name(s.S.cities, l.CityID), ExpenseType = l.ExpenseType ?? "",
 					withBill = l.WithBill, ExpenseAmount = Store.Money(AmountOf(s, l)), ApproveAmount = Store.Money(l.ApprovedAmount),
 					EligibleAmount = Store.Money(EligibleOf(s, l)), ClaimAmount = Store.Money(AmountOf(s, l)), Warning = Warning(s, l), Details = l.Details ?? "",
-					AttachementLink = Link(q, l), AttachementFileName = l.AttachName ?? "", AttachementFileExt = l.AttachExt ?? "",
+					AttachementLink = Link(q, l), AttachementFileName = FileBase(l), AttachementFileExt = FileExt(l),
 				}).ToList();
 				return res;
 			});
@@ -362,7 +362,7 @@ namespace HrmsServer
 					TravelOtherlExpenseID = l.LineID, ExpenseDate = l.ExpenseDate, VehicleTypeID = l.VehicleTypeID, Distance = l.Distance.ToString("0.##", Store.Inv),
 					ExpenseAmount = Store.Money(AmountOf(s, l)), ApprovedAmount = Store.Money(l.ApprovedAmount), EligibleAmount = Store.Money(EligibleOf(s, l)),
 					ClaimAmount = Store.Money(AmountOf(s, l)), Warning = Warning(s, l), Details = l.Details ?? "",
-					AttachementLink = Link(q, l), AttachementFileName = l.AttachName ?? "", AttachementFileExt = l.AttachExt ?? "",
+					AttachementLink = Link(q, l), AttachementFileName = FileBase(l), AttachementFileExt = FileExt(l),
 				}).ToList();
 				return res;
 			});
@@ -376,7 +376,7 @@ namespace HrmsServer
 				{
 					TourOtherlExpenseID = l.LineID, ExpenseDate = l.ExpenseDate, OtherTypeID = l.OtherTypeID, ExpenseAmount = Store.Money(AmountOf(s, l)),
 					ApprovedAmount = Store.Money(l.ApprovedAmount), EligibleAmount = Store.Money(EligibleOf(s, l)), ClaimAmount = Store.Money(AmountOf(s, l)),
-					Details = l.Details ?? "", AttachementLink = Link(q, l), AttachementFileName = l.AttachName ?? "", AttachementFileExt = l.AttachExt ?? "",
+					Details = l.Details ?? "", AttachementLink = Link(q, l), AttachementFileName = FileBase(l), AttachementFileExt = FileExt(l),
 				}).ToList();
 				// One caller posts the bare id and reads PsTravelOtherExpense[i].TourOtherExpenseAmount: give it that list as well.
 				var json = JObject.FromObject(res, JsonSerializer.Create(Json.Settings));
@@ -452,6 +452,10 @@ namespace HrmsServer
 		}
 
 		static string Link(Req q, ExpenseLine l) => string.IsNullOrEmpty(l.AttachName) ? "" : q.FileUrl("att-" + l.LineID + "-" + l.AttachName);
+
+		// The app shows an attachment as name + extension: the name without its extension, the extension with its dot.
+		static string FileBase(ExpenseLine l) => Path.GetFileNameWithoutExtension(l.AttachName ?? "");
+		static string FileExt(ExpenseLine l) => string.IsNullOrEmpty(l.AttachExt) ? "" : "." + l.AttachExt;
 
 		static object PostMode(Store s, Req q, string cat)
 		{
@@ -553,7 +557,7 @@ namespace HrmsServer
 					TravelModeExpenseID = l.LineID, ExpenseDate = l.ExpenseDate, Amount = Store.Money(AmountOf(s, l)), ApproveAmount = Store.Money(l.ApprovedAmount),
 					EligibleAmount = Store.Money(EligibleOf(s, l)), ClaimAmount = Store.Money(AmountOf(s, l)), Warning = Warning(s, l),
 					TravelMode = ModeNames.TryGetValue(l.TravelTypeId ?? "", out var m) ? m : "", TravelClass = Name(s.S.travelClasses.TryGetValue(l.TravelTypeId ?? "", out var cl) ? cl : new List<Combo>(), l.TravelClassID),
-					TicketNo = l.TicketNo ?? "", Details = l.Details ?? "", AttachementLink = Link(q, l), AttachFileName = l.AttachName ?? "", AttachFileExt = l.AttachExt ?? "",
+					TicketNo = l.TicketNo ?? "", Details = l.Details ?? "", AttachementLink = Link(q, l), AttachFileName = FileBase(l), AttachFileExt = FileExt(l),
 				}).ToList(),
 			};
 		}

@@ -1,5 +1,5 @@
-// Stands in for OxyPlot.Xamarin.Forms: only the Xamarin.Forms.Color -> OxyPlot.OxyColor conversion (the plot model
-// itself is the real OxyPlot.Core package).
+// Stands in for OxyPlot.Xamarin.Forms: the Xamarin.Forms.Color -> OxyPlot.OxyColor conversion and the PlotView that
+// shows a plot model (the plot model itself is the real OxyPlot.Core package; nothing is drawn).
 using OxyPlot;
 
 namespace OxyPlot.Xamarin.Forms
@@ -18,6 +18,18 @@ namespace OxyPlot.Xamarin.Forms
 		static byte ToByte(double component)
 		{
 			return (byte)System.Math.Round(System.Math.Clamp(component, 0, 1) * 255);
+		}
+	}
+
+	public class PlotView : global::Xamarin.Forms.View
+	{
+		public static readonly global::Xamarin.Forms.BindableProperty ModelProperty =
+			global::Xamarin.Forms.BindableProperty.Create(nameof(Model), typeof(PlotModel), typeof(PlotView));
+
+		public PlotModel Model
+		{
+			get { return (PlotModel)GetValue(ModelProperty); }
+			set { SetValue(ModelProperty, value); }
 		}
 	}
 }

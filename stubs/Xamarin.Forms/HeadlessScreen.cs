@@ -250,6 +250,15 @@ namespace Xamarin.Forms.Headless
 		internal static Hit Find(string target)
 		{
 			if (string.IsNullOrEmpty(target)) return null;
+			// "LIST[INDEX].NAME": the view named NAME (x:Name, ClassId or placeholder) in the index-th item row of a list.
+			var rowRef = System.Text.RegularExpressions.Regex.Match(target, @"^(.+)\[(\d+)\]\.(.+)$");
+			if (rowRef.Success && Find(rowRef.Groups[1].Value) is Hit lh && lh.Element is ListView rl)
+			{
+				var row = rl.ItemRows.ElementAtOrDefault(int.Parse(rowRef.Groups[2].Value));
+				string sub = rowRef.Groups[3].Value;
+				return row?.Cell == null ? null : Walk(row.Cell, lh.Visible, lh.Page, rl, row)
+					.FirstOrDefault(h => NameOf(h.Element) == sub || h.Element.ClassId == sub || (h.Element is InputView iv && iv.Placeholder == sub));
+			}
 			var hits = ScreenHits().ToList();
 			Hit Pick(IEnumerable<Hit> c) { var l = c.ToList(); return l.FirstOrDefault(h => h.Visible) ?? l.FirstOrDefault(); }
 			var found = Pick(hits.Where(h => NameOf(h.Element) == target));

@@ -204,6 +204,10 @@ namespace HRMS.MenuController
         {
             get { return HeaderStackNotification; }
         }
+        public Label lblGPSTracking_LABEL
+        {
+            get { return LblGPSTracking; }
+        }
         public Label lblLoginLogout_LABEL
         {
             get { return LblLoginLogout; }
@@ -564,6 +568,7 @@ namespace HRMS.MenuController
             }
 
             lblNotification_LABEL.Text = AppResources.LNotification;
+            lblGPSTracking_LABEL.Text = AppResources.TitleGPSTracker;
             if (App.pname == "ge" || App.pname == "lorrobex" || App.pname == "braleren")
             {
                 HeaderStackNotification.IsVisible = true;

@@ -381,6 +381,7 @@ namespace HRMS
                     List<AllApplicationStatus> objRCoffSumOfoffline = new List<AllApplicationStatus>();
                     if (tableObjLastestPunch.Count > 0)
                     {
+                        AbsMain.IsVisible = true;
                         NoRecordFound.IsVisible = false;
                         lstApplication.IsVisible = true;
                         string d1 = App.GetDate_ForOffline(this.DPickerFrom.Date);

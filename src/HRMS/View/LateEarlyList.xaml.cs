@@ -66,7 +66,7 @@ namespace HRMS.View
                     if (responseObj.Flag)
                     {
                         Controls.HelperToast.LongMessage(responseObj.Message);
-                        base.OnBackButtonPressed();
+                        await Navigation.PopAsync();
                     }
                     else
                     {

@@ -487,7 +487,7 @@ namespace HRMS.View.Attendance_PaySlip
         }
         private void ListAttendanceTable_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-
+            Navigation.PushAsync(new AttendanceTableDetail((LstAttendanceDtl)e.Item));
         }
 
         void AddFavoriteImage()

@@ -409,6 +409,384 @@ namespace HRMS.View.FAQ
             FAQStack19.IsVisible = false;
             FAQStack20.IsVisible = false;
         }
+
+        private void FAQ_StackTap6_Tapped(object sender, EventArgs e)
+        {
+            if (FAQStack6.IsVisible)
+            {
+                Expnd_FAQImg6.Source = "plus_white";
+                FAQStack6.IsVisible = false;
+            }
+            else
+            {
+                Expnd_FAQImg6.Source = "minus";
+                FAQStack6.IsVisible = true;
+                Expnd_FAQImg.Source = "plus_white";
+                Expnd_FAQImg1.Source = "plus_white";
+                Expnd_FAQImg2.Source = "plus_white";
+                Expnd_FAQImg3.Source = "plus_white";
+                Expnd_FAQImg4.Source = "plus_white";
+                Expnd_FAQImg5.Source = "plus_white";
+                Expnd_FAQImg7.Source = "plus_white";
+                Expnd_FAQImg8.Source = "plus_white";
+                Expnd_FAQImg9.Source = "plus_white";
+                Expnd_FAQImg10.Source = "plus_white";
+                Expnd_FAQImg11.Source = "plus_white";
+                Expnd_FAQImg12.Source = "plus_white";
+                Expnd_FAQImg13.Source = "plus_white";
+                Expnd_FAQImg14.Source = "plus_white";
+                Expnd_FAQImg15.Source = "plus_white";
+                Expnd_FAQImg16.Source = "plus_white";
+                Expnd_FAQImg17.Source = "plus_white";
+                Expnd_FAQImg18.Source = "plus_white";
+                Expnd_FAQImg19.Source = "plus_white";
+                Expnd_FAQImg20.Source = "plus_white";
+            }
+            FAQStack1.IsVisible = false;
+            FAQStack2.IsVisible = false;
+            FAQStack3.IsVisible = false;
+            FAQStack4.IsVisible = false;
+            FAQStack5.IsVisible = false;
+            FAQStack.IsVisible = false;
+            FAQStack7.IsVisible = false;
+            FAQStack8.IsVisible = false;
+            FAQStack9.IsVisible = false;
+            FAQStack10.IsVisible = false;
+            FAQStack11.IsVisible = false;
+            FAQStack12.IsVisible = false;
+            FAQStack13.IsVisible = false;
+            FAQStack14.IsVisible = false;
+            FAQStack15.IsVisible = false;
+            FAQStack16.IsVisible = false;
+            FAQStack17.IsVisible = false;
+            FAQStack18.IsVisible = false;
+            FAQStack19.IsVisible = false;
+            FAQStack20.IsVisible = false;
+        }
+
+        private void FAQ_StackTap7_Tapped(object sender, EventArgs e)
+        {
+            if (FAQStack7.IsVisible)
+            {
+                Expnd_FAQImg7.Source = "plus_white";
+                FAQStack7.IsVisible = false;
+            }
+            else
+            {
+                Expnd_FAQImg7.Source = "minus";
+                FAQStack7.IsVisible = true;
+                Expnd_FAQImg.Source = "plus_white";
+                Expnd_FAQImg1.Source = "plus_white";
+                Expnd_FAQImg2.Source = "plus_white";
+                Expnd_FAQImg3.Source = "plus_white";
+                Expnd_FAQImg4.Source = "plus_white";
+                Expnd_FAQImg5.Source = "plus_white";
+                Expnd_FAQImg6.Source = "plus_white";
+                Expnd_FAQImg8.Source = "plus_white";
+                Expnd_FAQImg9.Source = "plus_white";
+                Expnd_FAQImg10.Source = "plus_white";
+                Expnd_FAQImg11.Source = "plus_white";
+                Expnd_FAQImg12.Source = "plus_white";
+                Expnd_FAQImg13.Source = "plus_white";
+                Expnd_FAQImg14.Source = "plus_white";
+                Expnd_FAQImg15.Source = "plus_white";
+                Expnd_FAQImg16.Source = "plus_white";
+                Expnd_FAQImg17.Source = "plus_white";
+                Expnd_FAQImg18.Source = "plus_white";
+                Expnd_FAQImg19.Source = "plus_white";
+                Expnd_FAQImg20.Source = "plus_white";
+            }
+            FAQStack1.IsVisible = false;
+            FAQStack2.IsVisible = false;
+            FAQStack3.IsVisible = false;
+            FAQStack4.IsVisible = false;
+            FAQStack5.IsVisible = false;
+            FAQStack6.IsVisible = false;
+            FAQStack.IsVisible = false;
+            FAQStack8.IsVisible = false;
+            FAQStack9.IsVisible = false;
+            FAQStack10.IsVisible = false;
+            FAQStack11.IsVisible = false;
+            FAQStack12.IsVisible = false;
+            FAQStack13.IsVisible = false;
+            FAQStack14.IsVisible = false;
+            FAQStack15.IsVisible = false;
+            FAQStack16.IsVisible = false;
+            FAQStack17.IsVisible = false;
+            FAQStack18.IsVisible = false;
+            FAQStack19.IsVisible = false;
+            FAQStack20.IsVisible = false;
+        }
+
+        private void FAQ_StackTap8_Tapped(object sender, EventArgs e)
+        {
+            if (FAQStack8.IsVisible)
+            {
+                Expnd_FAQImg8.Source = "plus_white";
+                FAQStack8.IsVisible = false;
+            }
+            else
+            {
+                Expnd_FAQImg8.Source = "minus";
+                FAQStack8.IsVisible = true;
+                Expnd_FAQImg.Source = "plus_white";
+                Expnd_FAQImg1.Source = "plus_white";
+                Expnd_FAQImg2.Source = "plus_white";
+                Expnd_FAQImg3.Source = "plus_white";
+                Expnd_FAQImg4.Source = "plus_white";
+                Expnd_FAQImg5.Source = "plus_white";
+                Expnd_FAQImg6.Source = "plus_white";
+                Expnd_FAQImg7.Source = "plus_white";
+                Expnd_FAQImg9.Source = "plus_white";
+                Expnd_FAQImg10.Source = "plus_white";
+                Expnd_FAQImg11.Source = "plus_white";
+                Expnd_FAQImg12.Source = "plus_white";
+                Expnd_FAQImg13.Source = "plus_white";
+                Expnd_FAQImg14.Source = "plus_white";
+                Expnd_FAQImg15.Source = "plus_white";
+                Expnd_FAQImg16.Source = "plus_white";
+                Expnd_FAQImg17.Source = "plus_white";
+                Expnd_FAQImg18.Source = "plus_white";
+                Expnd_FAQImg19.Source = "plus_white";
+                Expnd_FAQImg20.Source = "plus_white";
+            }
+            FAQStack1.IsVisible = false;
+            FAQStack2.IsVisible = false;
+            FAQStack3.IsVisible = false;
+            FAQStack4.IsVisible = false;
+            FAQStack5.IsVisible = false;
+            FAQStack6.IsVisible = false;
+            FAQStack7.IsVisible = false;
+            FAQStack.IsVisible = false;
+            FAQStack9.IsVisible = false;
+            FAQStack10.IsVisible = false;
+            FAQStack11.IsVisible = false;
+            FAQStack12.IsVisible = false;
+            FAQStack13.IsVisible = false;
+            FAQStack14.IsVisible = false;
+            FAQStack15.IsVisible = false;
+            FAQStack16.IsVisible = false;
+            FAQStack17.IsVisible = false;
+            FAQStack18.IsVisible = false;
+            FAQStack19.IsVisible = false;
+            FAQStack20.IsVisible = false;
+        }
+
+        private void FAQ_StackTap9_Tapped(object sender, EventArgs e)
+        {
+            if (FAQStack9.IsVisible)
+            {
+                Expnd_FAQImg9.Source = "plus_white";
+                FAQStack9.IsVisible = false;
+            }
+            else
+            {
+                Expnd_FAQImg9.Source = "minus";
+                FAQStack9.IsVisible = true;
+                Expnd_FAQImg.Source = "plus_white";
+                Expnd_FAQImg1.Source = "plus_white";
+                Expnd_FAQImg2.Source = "plus_white";
+                Expnd_FAQImg3.Source = "plus_white";
+                Expnd_FAQImg4.Source = "plus_white";
+                Expnd_FAQImg5.Source = "plus_white";
+                Expnd_FAQImg6.Source = "plus_white";
+                Expnd_FAQImg7.Source = "plus_white";
+                Expnd_FAQImg8.Source = "plus_white";
+                Expnd_FAQImg10.Source = "plus_white";
+                Expnd_FAQImg11.Source = "plus_white";
+                Expnd_FAQImg12.Source = "plus_white";
+                Expnd_FAQImg13.Source = "plus_white";
+                Expnd_FAQImg14.Source = "plus_white";
+                Expnd_FAQImg15.Source = "plus_white";
+                Expnd_FAQImg16.Source = "plus_white";
+                Expnd_FAQImg17.Source = "plus_white";
+                Expnd_FAQImg18.Source = "plus_white";
+                Expnd_FAQImg19.Source = "plus_white";
+                Expnd_FAQImg20.Source = "plus_white";
+            }
+            FAQStack1.IsVisible = false;
+            FAQStack2.IsVisible = false;
+            FAQStack3.IsVisible = false;
+            FAQStack4.IsVisible = false;
+            FAQStack5.IsVisible = false;
+            FAQStack6.IsVisible = false;
+            FAQStack7.IsVisible = false;
+            FAQStack8.IsVisible = false;
+            FAQStack.IsVisible = false;
+            FAQStack10.IsVisible = false;
+            FAQStack11.IsVisible = false;
+            FAQStack12.IsVisible = false;
+            FAQStack13.IsVisible = false;
+            FAQStack14.IsVisible = false;
+            FAQStack15.IsVisible = false;
+            FAQStack16.IsVisible = false;
+            FAQStack17.IsVisible = false;
+            FAQStack18.IsVisible = false;
+            FAQStack19.IsVisible = false;
+            FAQStack20.IsVisible = false;
+        }
+
+        private void FAQ_StackTap10_Tapped(object sender, EventArgs e)
+        {
+            if (FAQStack10.IsVisible)
+            {
+                Expnd_FAQImg10.Source = "plus_white";
+                FAQStack10.IsVisible = false;
+            }
+            else
+            {
+                Expnd_FAQImg10.Source = "minus";
+                FAQStack10.IsVisible = true;
+                Expnd_FAQImg.Source = "plus_white";
+                Expnd_FAQImg1.Source = "plus_white";
+                Expnd_FAQImg2.Source = "plus_white";
+                Expnd_FAQImg3.Source = "plus_white";
+                Expnd_FAQImg4.Source = "plus_white";
+                Expnd_FAQImg5.Source = "plus_white";
+                Expnd_FAQImg6.Source = "plus_white";
+                Expnd_FAQImg7.Source = "plus_white";
+                Expnd_FAQImg8.Source = "plus_white";
+                Expnd_FAQImg9.Source = "plus_white";
+                Expnd_FAQImg11.Source = "plus_white";
+                Expnd_FAQImg12.Source = "plus_white";
+                Expnd_FAQImg13.Source = "plus_white";
+                Expnd_FAQImg14.Source = "plus_white";
+                Expnd_FAQImg15.Source = "plus_white";
+                Expnd_FAQImg16.Source = "plus_white";
+                Expnd_FAQImg17.Source = "plus_white";
+                Expnd_FAQImg18.Source = "plus_white";
+                Expnd_FAQImg19.Source = "plus_white";
+                Expnd_FAQImg20.Source = "plus_white";
+            }
+            FAQStack1.IsVisible = false;
+            FAQStack2.IsVisible = false;
+            FAQStack3.IsVisible = false;
+            FAQStack4.IsVisible = false;
+            FAQStack5.IsVisible = false;
+            FAQStack6.IsVisible = false;
+            FAQStack7.IsVisible = false;
+            FAQStack8.IsVisible = false;
+            FAQStack9.IsVisible = false;
+            FAQStack.IsVisible = false;
+            FAQStack11.IsVisible = false;
+            FAQStack12.IsVisible = false;
+            FAQStack13.IsVisible = false;
+            FAQStack14.IsVisible = false;
+            FAQStack15.IsVisible = false;
+            FAQStack16.IsVisible = false;
+            FAQStack17.IsVisible = false;
+            FAQStack18.IsVisible = false;
+            FAQStack19.IsVisible = false;
+            FAQStack20.IsVisible = false;
+        }
+
+        private void FAQ_StackTap11_Tapped(object sender, EventArgs e)
+        {
+            if (FAQStack11.IsVisible)
+            {
+                Expnd_FAQImg11.Source = "plus_white";
+                FAQStack11.IsVisible = false;
+            }
+            else
+            {
+                Expnd_FAQImg11.Source = "minus";
+                FAQStack11.IsVisible = true;
+                Expnd_FAQImg.Source = "plus_white";
+                Expnd_FAQImg1.Source = "plus_white";
+                Expnd_FAQImg2.Source = "plus_white";
+                Expnd_FAQImg3.Source = "plus_white";
+                Expnd_FAQImg4.Source = "plus_white";
+                Expnd_FAQImg5.Source = "plus_white";
+                Expnd_FAQImg6.Source = "plus_white";
+                Expnd_FAQImg7.Source = "plus_white";
+                Expnd_FAQImg8.Source = "plus_white";
+                Expnd_FAQImg9.Source = "plus_white";
+                Expnd_FAQImg10.Source = "plus_white";
+                Expnd_FAQImg12.Source = "plus_white";
+                Expnd_FAQImg13.Source = "plus_white";
+                Expnd_FAQImg14.Source = "plus_white";
+                Expnd_FAQImg15.Source = "plus_white";
+                Expnd_FAQImg16.Source = "plus_white";
+                Expnd_FAQImg17.Source = "plus_white";
+                Expnd_FAQImg18.Source = "plus_white";
+                Expnd_FAQImg19.Source = "plus_white";
+                Expnd_FAQImg20.Source = "plus_white";
+            }
+            FAQStack1.IsVisible = false;
+            FAQStack2.IsVisible = false;
+            FAQStack3.IsVisible = false;
+            FAQStack4.IsVisible = false;
+            FAQStack5.IsVisible = false;
+            FAQStack6.IsVisible = false;
+            FAQStack7.IsVisible = false;
+            FAQStack8.IsVisible = false;
+            FAQStack9.IsVisible = false;
+            FAQStack10.IsVisible = false;
+            FAQStack.IsVisible = false;
+            FAQStack12.IsVisible = false;
+            FAQStack13.IsVisible = false;
+            FAQStack14.IsVisible = false;
+            FAQStack15.IsVisible = false;
+            FAQStack16.IsVisible = false;
+            FAQStack17.IsVisible = false;
+            FAQStack18.IsVisible = false;
+            FAQStack19.IsVisible = false;
+            FAQStack20.IsVisible = false;
+        }
+
+        private void FAQ_StackTap12_Tapped(object sender, EventArgs e)
+        {
+            if (FAQStack12.IsVisible)
+            {
+                Expnd_FAQImg12.Source = "plus_white";
+                FAQStack12.IsVisible = false;
+            }
+            else
+            {
+                Expnd_FAQImg12.Source = "minus";
+                FAQStack12.IsVisible = true;
+                Expnd_FAQImg.Source = "plus_white";
+                Expnd_FAQImg1.Source = "plus_white";
+                Expnd_FAQImg2.Source = "plus_white";
+                Expnd_FAQImg3.Source = "plus_white";
+                Expnd_FAQImg4.Source = "plus_white";
+                Expnd_FAQImg5.Source = "plus_white";
+                Expnd_FAQImg6.Source = "plus_white";
+                Expnd_FAQImg7.Source = "plus_white";
+                Expnd_FAQImg8.Source = "plus_white";
+                Expnd_FAQImg9.Source = "plus_white";
+                Expnd_FAQImg10.Source = "plus_white";
+                Expnd_FAQImg11.Source = "plus_white";
+                Expnd_FAQImg13.Source = "plus_white";
+                Expnd_FAQImg14.Source = "plus_white";
+                Expnd_FAQImg15.Source = "plus_white";
+                Expnd_FAQImg16.Source = "plus_white";
+                Expnd_FAQImg17.Source = "plus_white";
+                Expnd_FAQImg18.Source = "plus_white";
+                Expnd_FAQImg19.Source = "plus_white";
+                Expnd_FAQImg20.Source = "plus_white";
+            }
+            FAQStack1.IsVisible = false;
+            FAQStack2.IsVisible = false;
+            FAQStack3.IsVisible = false;
+            FAQStack4.IsVisible = false;
+            FAQStack5.IsVisible = false;
+            FAQStack6.IsVisible = false;
+            FAQStack7.IsVisible = false;
+            FAQStack8.IsVisible = false;
+            FAQStack9.IsVisible = false;
+            FAQStack10.IsVisible = false;
+            FAQStack11.IsVisible = false;
+            FAQStack.IsVisible = false;
+            FAQStack13.IsVisible = false;
+            FAQStack14.IsVisible = false;
+            FAQStack15.IsVisible = false;
+            FAQStack16.IsVisible = false;
+            FAQStack17.IsVisible = false;
+            FAQStack18.IsVisible = false;
+            FAQStack19.IsVisible = false;
+            FAQStack20.IsVisible = false;
+        }
         #endregion
 
 	}

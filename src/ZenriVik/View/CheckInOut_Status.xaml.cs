@@ -44,7 +44,7 @@ namespace HRMS.View
 
         ObservableCollection<LstODCheckIODtl> objDtl;
 
-        string googleAPI = @"http://maps.googleapis.com/maps/api/geocode/xml?latlng={0},{1}&sensor=false";
+        string googleAPI = ServiceURL.GeocodeURL;
 
         protected async override void OnAppearing()
         {

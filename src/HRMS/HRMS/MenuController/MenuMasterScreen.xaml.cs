@@ -138,9 +138,9 @@ namespace HRMS.MenuController
 
                          new FoodGroup ("1",AppResources.LAttendancePaySlip, "attendance_payslip_icon.png", true, typeof(Home),"45",false)
                         {
-                                new Food { Name = AppResources.LPaySlip, Icon = "attendance_cale_icon.png", TargetType = typeof(AttendanceCalendar) },
+                                new Food { Name = AppResources.LAttendanceCalendar, Icon = "attendance_cale_icon.png", TargetType = typeof(AttendanceCalendar) },
                                 new Food { Name = AppResources.LAttendanceTable, Icon = "attendance_table_icon.png", TargetType = typeof(AttendanceTable_New) },
-                                new Food { Name = AppResources.LAttendanceCalendar, Icon = "payslip_icon.png", TargetType = typeof(Payslip) },
+                                new Food { Name = AppResources.LPaySlip, Icon = "payslip_icon.png", TargetType = typeof(Payslip) },
                                 new Food { Name = AppResources.LTimeSheetSubMenu, Icon = "timesheet_entryform_icon.png", TargetType = typeof(TimeSheetEntryForm) },
                                 new Food { Name = AppResources.LTimeSheetRecordSubMenu, Icon = "timesheet_rec_icon.png", TargetType = typeof(TimeSheetRecord_New) },
                                 new Food { Name = AppResources.TitleHolidayList, Icon = "holiday_list_icon.png", TargetType = typeof(HolidayList) },

@@ -28,7 +28,7 @@ namespace HRMS
         private string str_checkin = "CheckIn";
         private string str_checkout = "CheckOut";
         private int maxLength = 250;
-        string googleAPI = "http://maps.googleapis.com/maps/api/geocode/xml?latlng={0},{1}&sensor=false";
+        string googleAPI = ServiceURL.GeocodeURL;
         LocationRepository repoLocationRepository;
         ObservableCollection<LstODCheckIODtl> objDtl;
         public CheckInOut()
@@ -323,6 +323,7 @@ namespace HRMS
                                 {
                                     if (data2.Flag)
                                     {
+                                        repoLocationRepository.AddCheckInOut(new tbl_CheckInOut { EmpCd = post_Checkiodata.Emp_Cd, CheckInOut_status = post_Checkiodata.Type, Datetime = data2.PostedDateTime, Lat = post_Checkiodata.Latitude, Long = post_Checkiodata.Longitude, Place = post_Checkiodata.PlaceName });
                                         HelperToast.ShortMessage("Check-In/Out Successfully.");
                                         index = 1;
                                         await CallWebserviceForAllLeaveStatus();

@@ -23,7 +23,7 @@ namespace HRMS.View.Braleren_CheckIn_Out
 
         private string str_checkin = "CheckIn";
         private string str_checkout = "CheckOut";
-        private string googleAPI = "http://maps.googleapis.com/maps/api/geocode/xml?latlng={0},{1}&sensor=false";
+        private string googleAPI = ServiceURL.GeocodeURL;
 
         ObservableCollection<LstODCheckIODtl> objDtl;
 

@@ -20,6 +20,7 @@ namespace HRMS.TableRepository {
         // Create Database table
         public void CreateLocationTrackTable() {
 			dbConn.CreateTable<LocationTracking>();
+			dbConn.CreateTable<tbl_CheckInOut>();
 		}
 
 		// Insert the new location in the LocationTrack table.
@@ -91,6 +92,12 @@ namespace HRMS.TableRepository {
             {
 			}
 		}
+        // Insert a posted check in/out in the CheckInOut table.
+        public void AddCheckInOut(tbl_CheckInOut checkInOut)
+        {
+            dbConn.Insert(checkInOut);
+        }
+
         // Get all check in/out data, newest first
         public List<tbl_CheckInOut> GetData_CheckInout()
         {

@@ -51,6 +51,7 @@ namespace HRMS.View.Braleren_CheckIn_Out
                 pickSiteName.Items.Add("Lakeside Terminal");
                 pickSiteName.Items.Add("Hilltop Wind Works");
             }
+            await CallWebserviceForAllLeaveStatus();
             Indicatior.IsRunning = false;
         }
         #endregion
@@ -285,7 +286,7 @@ namespace HRMS.View.Braleren_CheckIn_Out
         private int maxLength = 250;
 
         #region button Click
-        string googleAPI = "http://maps.googleapis.com/maps/api/geocode/xml?latlng={0},{1}&sensor=false";
+        string googleAPI = ServiceURL.GeocodeURL;
         async void btninout_Clicked(object sender, EventArgs e)
         {
             try

@@ -15,7 +15,7 @@ namespace HRMS
     {
        
         #region TapOnAddExpenseImage
-        async void TapImages(System.Object sender, System.EventArgs e, Type type)
+        async void TapImages(System.Object sender, System.EventArgs e)
         {
             if (MainIndicator.IsRunning) return;
 

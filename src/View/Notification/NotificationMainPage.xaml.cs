@@ -16,31 +16,11 @@ namespace HRMS.View.Notification
     /// </summary>
     public partial class NotificationMainPage : ContentPage
     {
-        ListView lstNotification;
-        Label lblNoRecordFound;
-        ActivityIndicator actIndicator;
-
         public NotificationMainPage()
         {
+            InitializeComponent();
             Title = AppResources.TitleNotification;
             NavigationPage.SetBackButtonTitle(this, "");
-
-            lstNotification = new ListView { ClassId = "lstNotification", HasUnevenRows = true };
-            lstNotification.ItemTemplate = new DataTemplate(() =>
-            {
-                TextCell cell = new TextCell();
-                cell.SetBinding(TextCell.TextProperty, "AppTypeTitle");
-                cell.SetBinding(TextCell.DetailProperty, "ApprovalMessage");
-                return cell;
-            });
-            lblNoRecordFound = new Label { ClassId = "lblNoRecordFound", Text = AppResources.LNoRecordFound, IsVisible = false, HorizontalTextAlignment = TextAlignment.Center };
-            actIndicator = new ActivityIndicator { ClassId = "actIndicator" };
-
-            Content = new StackLayout
-            {
-                Padding = new Thickness(10),
-                Children = { actIndicator, lblNoRecordFound, lstNotification }
-            };
         }
 
         protected async override void OnAppearing()

@@ -20,33 +20,13 @@ namespace HRMS.View.Attendance_PaySlip
     public partial class HolidayList : ContentPage
     {
         string _empCode = App.MyEmployeeId;
-        ListView lstHoliday;
-        Label lblNoRecordFound;
-        ActivityIndicator actIndicator;
         HolidayListRepository objHolidayListRepository;
         bool loaded;
 
         public HolidayList()
         {
-            Title = AppResources.TitleHolidayList;
+            InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, "");
-
-            lstHoliday = new ListView { ClassId = "lstHoliday", HasUnevenRows = true };
-            lstHoliday.ItemTemplate = new DataTemplate(() =>
-            {
-                TextCell cell = new TextCell();
-                cell.SetBinding(TextCell.TextProperty, "Holiday");
-                cell.SetBinding(TextCell.DetailProperty, "HolidayDate");
-                return cell;
-            });
-            lblNoRecordFound = new Label { ClassId = "lblNoRecordFound", Text = AppResources.LNoRecordFound, IsVisible = false, HorizontalTextAlignment = TextAlignment.Center };
-            actIndicator = new ActivityIndicator { ClassId = "actIndicator" };
-
-            Content = new StackLayout
-            {
-                Padding = new Thickness(10),
-                Children = { actIndicator, lblNoRecordFound, lstHoliday }
-            };
 
             objHolidayListRepository = new HolidayListRepository(App._sqlitePlatform, App._dbpath);
             objHolidayListRepository.CreateTable();

@@ -35,29 +35,13 @@ namespace HRMS.View.Attendance_PaySlip
         string[] Months = { "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
         string[] WeekDays = { "Sun", "Mon", "Tue", "Wed", "Thu", "Fri", "Sat" };
 
-        Picker MonthPicker;
-        Picker YearPicker;
-        Grid CalendarGrid;
-        Label lblNoRecordFound;
-        ActivityIndicator actIndicator;
         AttendanceDtlRepository objAttendanceDtlRepository;
         bool loaded;
 
         public AttendanceCalendar()
         {
-            Title = AppResources.TitleAttendanceCalendar;
+            InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, "");
-
-            MonthPicker = new Picker { ClassId = "MonthPicker", Title = AppResources.NewCalMonth, HorizontalOptions = LayoutOptions.FillAndExpand };
-            YearPicker = new Picker { ClassId = "YearPicker", Title = AppResources.NewCalYear, HorizontalOptions = LayoutOptions.FillAndExpand };
-            CalendarGrid = new Grid { ClassId = "CalendarGrid", RowSpacing = 1, ColumnSpacing = 1 };
-            lblNoRecordFound = new Label { ClassId = "lblNoRecordFound", Text = AppResources.LNoRecordFound, IsVisible = false, HorizontalTextAlignment = TextAlignment.Center };
-            actIndicator = new ActivityIndicator { ClassId = "actIndicator" };
-
-            for (int i = 0; i < 7; i++)
-            {
-                CalendarGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            }
 
             foreach (string month in Months)
             {
@@ -75,18 +59,6 @@ namespace HRMS.View.Attendance_PaySlip
             }
             MonthPicker.SelectedIndex = DateTime.Now.Month - 1;
             YearPicker.SelectedIndex = YearPicker.Items.IndexOf(DateTime.Now.Year.ToString());
-
-            Content = new StackLayout
-            {
-                Padding = new Thickness(10),
-                Children =
-                {
-                    new StackLayout { Orientation = StackOrientation.Horizontal, Children = { MonthPicker, YearPicker } },
-                    actIndicator,
-                    lblNoRecordFound,
-                    new ScrollView { Content = CalendarGrid }
-                }
-            };
 
             objAttendanceDtlRepository = new AttendanceDtlRepository(App._sqlitePlatform, App._dbpath);
             objAttendanceDtlRepository.CreateTable();
