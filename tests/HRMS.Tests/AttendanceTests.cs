@@ -4,6 +4,7 @@
 using HRMS.View.Attendance_PaySlip;
 using Xamarin.Forms;
 using Xamarin.Forms.Headless;
+using static HRMS.Tests.Phone;
 using Xunit;
 
 namespace HRMS.Tests
@@ -12,16 +13,6 @@ namespace HRMS.Tests
 	{
 		static readonly DateTime Today = DateTime.Today;
 		static readonly DateTime FirstOfMonth = new DateTime(Today.Year, Today.Month, 1);
-
-		// Opens a page from the side menu; Home asks whether to exit when it is replaced: "No".
-		static void Open(params string[] labels)
-		{
-			Screen.Menu();
-			foreach (string label in labels)
-				Screen.Tap(label);
-			if (Screen.PendingAlert?.Message.Contains("exit") == true)
-				Screen.Answer("No");
-		}
 
 		static Phone LogIn()
 		{

@@ -10,6 +10,7 @@ using HRMS.View.Braleren_CheckIn_Out;
 using HRMS.View.GPSTracking;
 using Xamarin.Forms;
 using Xamarin.Forms.Headless;
+using static HRMS.Tests.Phone;
 using Xunit;
 
 namespace HRMS.Tests
@@ -17,16 +18,6 @@ namespace HRMS.Tests
 	public class CheckInOutTests
 	{
 		static readonly DateTime Today = DateTime.Today;
-
-		// Opens a page from the side menu; Home asks whether to exit when it is replaced: "No".
-		static void Open(params string[] labels)
-		{
-			Screen.Menu();
-			foreach (string label in labels)
-				Screen.Tap(label);
-			if (Screen.PendingAlert?.Message.Contains("exit") == true)
-				Screen.Answer("No");
-		}
 
 		// The rows a list shows, as the screen prints them.
 		static List<string> Rows() =>

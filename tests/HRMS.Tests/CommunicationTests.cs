@@ -5,22 +5,13 @@ using OxyPlot.Series;
 using OxyPlot.Xamarin.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Headless;
+using static HRMS.Tests.Phone;
 using Xunit;
 
 namespace HRMS.Tests
 {
 	public class CommunicationTests
 	{
-		// Opens a page from the side menu; Home asks whether to exit when it is replaced: "No".
-		static void Open(params string[] labels)
-		{
-			Screen.Menu();
-			foreach (string label in labels)
-				Screen.Tap(label);
-			if (Screen.PendingAlert?.Message.Contains("exit") == true)
-				Screen.Answer("No");
-		}
-
 		static Phone LogIn(string user = "asha", string password = "Asha@123", string pname = "braleren")
 		{
 			var phone = new Phone("PNAME", pname);
