@@ -92,6 +92,26 @@ namespace HRMS.Tests
 			Assert.Equal(new DateTime(last.Year, last.Month, 1), AttendanceCalendar.currentDate);
 		}
 
+		// Rule: the calendar keeps its months apart from the table's days; offline each shows what it showed online.
+		[Fact]
+		public void AfterTheCalendarTheTableShowsItsOwnDaysOfflineAndTheCalendarItsMonth()
+		{
+			using var phone = LogIn();
+			Open("LblAttendancePaySlip", "LblAttendanceTable");
+			Environment.SetEnvironmentVariable("HRMS_ONLINE", "0");
+			Open("LblAttendanceTable");
+			var rows = Rows();
+			Environment.SetEnvironmentVariable("HRMS_ONLINE", "1");
+			Open("LblAttendanceCalendar");
+			var days = Enumerable.Range(1, DateTime.DaysInMonth(Today.Year, Today.Month)).Select(d => Screen.TextOf("Day" + d)).ToList();
+
+			Environment.SetEnvironmentVariable("HRMS_ONLINE", "0");
+			Open("LblAttendanceTable");
+			Assert.Equal(rows, Rows());
+			Open("LblAttendanceCalendar");
+			Assert.Equal(days, Enumerable.Range(1, days.Count).Select(d => Screen.TextOf("Day" + d)));
+		}
+
 		[Fact]
 		public void PayslipOfAMonthWithOneIsSentByEmailAndOfAMonthWithoutIsNotAvailable()
 		{

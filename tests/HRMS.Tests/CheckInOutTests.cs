@@ -134,6 +134,19 @@ namespace HRMS.Tests
 			Assert.Equal("geo:19.2011,72.9545?q=19.2011,72.9545", Screen.OpenedUris.Last().OriginalString);
 		}
 
+		// The tracker asks for the logged-in employee's points, not for another employee's.
+		[Fact]
+		public void GPSTrackerListsThePointsOfTheLoggedInEmployeeOnly()
+		{
+			using var phone = new Phone("PNAME", "lorrobex", "GPS", "19.07,72.87");
+			phone.LogIn("vikram", "Vikram@123");
+			Open("LblAttendancePaySlip", "LblCheckIO");
+			CheckInOrOut();
+			Open("LblGPSTracking");
+			Search(Today.AddDays(-7), Today, "ImgSearch");
+			Assert.EndsWith("| 19.07,72.87", Assert.Single(Rows()));
+		}
+
 		[Fact]
 		public void CheckOutNeedsACheckInAndASecondCheckInIsRefusedWithTheServersMessage()
 		{

@@ -67,7 +67,7 @@ namespace HRMS.Tests
 			Screen.SetDate("DatePickerRequestDate", Day);
 			Screen.Tap("BtnSearch");
 			Assert.Single(Screen.FindView<Xamarin.Forms.ListView>("LstBookedResources").ItemsSource.Cast<object>());
-			Assert.Contains("Training Hall Pune | Asha Patil | " + App.GetDate(Day), Screen.Describe());
+			Assert.Contains("Training Hall Pune | Asha Patil | " + App.GetDate(Day) + " | 14:00 | " + App.GetDate(Day) + " | 15:00", Screen.Describe());
 
 			Environment.SetEnvironmentVariable("HRMS_ONLINE", "0");
 			Open("LblBookedResourceStatus");

@@ -10,6 +10,7 @@ using HRMS.ServiceLayer;
 using static HRMS.ServiceLayer.ServiceClasses;
 using HRMS.TableAttributes;
 using HRMS.TableRepository;
+using Newtonsoft.Json;
 
 namespace HRMS.View.Attendance_PaySlip
 {
@@ -119,12 +120,8 @@ namespace HRMS.View.Attendance_PaySlip
                 {
                     if (objRootObject_AttendanceTable.Flag && objRootObject_AttendanceTable.lstAttendanceDtl != null)
                     {
-                        foreach (LstAttendanceDtl objAttendance in objRootObject_AttendanceTable.lstAttendanceDtl)
-                        {
-                            objAttendance.month = month;
-                            objAttendance.year = year;
-                            objAttendanceDtlRepository.Save(objAttendance);
-                        }
+                        // kept apart from the attendance table's days (AttendanceDtl), which the table stores after its own remark rules
+                        objAttendanceDtlRepository.SaveObject(new LstEntityData { Key = "AttendanceCalendar/" + month + "/" + year, EmpCode = _empCode, Date = DateTime.Now, JsonResult = JsonConvert.SerializeObject(objRootObject_AttendanceTable.lstAttendanceDtl) });
                         FillCalendar(int.Parse(month), int.Parse(year), objRootObject_AttendanceTable.lstAttendanceDtl);
                     }
                     else
@@ -146,16 +143,8 @@ namespace HRMS.View.Attendance_PaySlip
 
         void GetDataFromLocalDB(string month, string year)
         {
-            List<LstAttendanceDtl> lstAttendance = new List<LstAttendanceDtl>();
-            List<AttendanceDtl> lstStored = objAttendanceDtlRepository.GetData(month, year);
-            if (lstStored != null)
-            {
-                foreach (AttendanceDtl obj in lstStored)
-                {
-                    lstAttendance.Add(new LstAttendanceDtl { AttendanceDt = obj.AttendanceDt, Remark = obj.Remark, InTime = obj.InTime, OutTime = obj.OutTime, WorkingHrs = obj.WorkingHrs, Shift = obj.Shift });
-                }
-            }
-            FillCalendar(int.Parse(month), int.Parse(year), lstAttendance);
+            string json = new GlobalFuncRepo().GetValue("AttendanceCalendar/" + month + "/" + year);
+            FillCalendar(int.Parse(month), int.Parse(year), json != null ? JsonConvert.DeserializeObject<List<LstAttendanceDtl>>(json) : new List<LstAttendanceDtl>());
         }
 
         // One header row with the week days, then one row per week; each day shows its number and remark.

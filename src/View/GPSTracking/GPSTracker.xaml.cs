@@ -157,7 +157,7 @@ namespace HRMS.View.GPSTracking
             try
             {
                 var List = await ServiceLayer.GetResponseFromWebService.GetResponse<ServiceLayer.ServiceClasses.RootObjectGPSTracker>
-                    (ServiceLayer.ServiceURL.GetTrackerList + "?EmpCd=10018&FromDate=" + App.GetDate(DPickerFrom.Date) + "&ToDate=" + App.GetDate(DPickerTo.Date) + "&Index=" + index);
+                    (ServiceLayer.ServiceURL.GetTrackerList + "?EmpCd=" + App.MyEmployeeId + "&FromDate=" + App.GetDate(DPickerFrom.Date) + "&ToDate=" + App.GetDate(DPickerTo.Date) + "&Index=" + index);
                 if (List != null)
                 {
                     if (List.Flag)
