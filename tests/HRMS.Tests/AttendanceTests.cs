@@ -96,6 +96,7 @@ namespace HRMS.Tests
 		[Fact]
 		public void AfterTheCalendarTheTableShowsItsOwnDaysOfflineAndTheCalendarItsMonth()
 		{
+			List<string> CalendarDays() => Enumerable.Range(1, DateTime.DaysInMonth(Today.Year, Today.Month)).Select(d => Screen.TextOf("Day" + d)).ToList();
 			using var phone = LogIn();
 			Open("LblAttendancePaySlip", "LblAttendanceTable");
 			Environment.SetEnvironmentVariable("HRMS_ONLINE", "0");
@@ -103,13 +104,13 @@ namespace HRMS.Tests
 			var rows = Rows();
 			Environment.SetEnvironmentVariable("HRMS_ONLINE", "1");
 			Open("LblAttendanceCalendar");
-			var days = Enumerable.Range(1, DateTime.DaysInMonth(Today.Year, Today.Month)).Select(d => Screen.TextOf("Day" + d)).ToList();
+			var days = CalendarDays();
 
 			Environment.SetEnvironmentVariable("HRMS_ONLINE", "0");
 			Open("LblAttendanceTable");
 			Assert.Equal(rows, Rows());
 			Open("LblAttendanceCalendar");
-			Assert.Equal(days, Enumerable.Range(1, days.Count).Select(d => Screen.TextOf("Day" + d)));
+			Assert.Equal(days, CalendarDays());
 		}
 
 		[Fact]
