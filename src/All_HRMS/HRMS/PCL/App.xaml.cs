@@ -171,6 +171,7 @@ namespace HRMS
 			catch(Exception ex)
 			{
 				DependencyService.Get<ISaveException>().SaveTextAsync (FileName,ex.StackTrace);
+				MainPage = new NavigationPage(new LoginPage());
 			}
 
 		}
