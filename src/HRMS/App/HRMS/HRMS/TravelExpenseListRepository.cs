@@ -126,6 +126,9 @@ namespace HRMS
 					TravelFromDate = objSbFindMode.TravelFromDate,
 					TravelPurposeId = objSbFindMode.TravelPurposeId,
 					TravelExpenseApplicationID = objSbFindMode.TravelExpenseApplicationID,
+					TravelAppId = objSbFindMode.TravelAppId,
+					EditImgVisibility = objSbFindMode.EditImgVisibility,
+					SummaryImgVisibility = objSbFindMode.SummaryImgVisibility
                 });
             }
         }
@@ -162,11 +165,15 @@ namespace HRMS
 				return dbConn.Query<TravelFindMode>(query, args.ToArray());
 			}
 
-			if(!string.IsNullOrEmpty(dt_from) || !string.IsNullOrEmpty(dt_to))
+			if(!string.IsNullOrEmpty(dt_from))
 			{
-				query += " And DATE(substr(TravelAppDate, 7, 4) || '-' || substr(TravelAppDate, 4, 2) || '-' || substr(TravelAppDate, 1, 2)) between ? and ? ";
-				args.Add(dt_from ?? string.Empty);
-				args.Add(dt_to ?? string.Empty);
+				query += " And DATE(substr(TravelAppDate, 7, 4) || '-' || substr(TravelAppDate, 4, 2) || '-' || substr(TravelAppDate, 1, 2)) >= ? ";
+				args.Add(dt_from);
+			}
+			if(!string.IsNullOrEmpty(dt_to))
+			{
+				query += " And DATE(substr(TravelAppDate, 7, 4) || '-' || substr(TravelAppDate, 4, 2) || '-' || substr(TravelAppDate, 1, 2)) <= ? ";
+				args.Add(dt_to);
 			}
 			if (!string.IsNullOrEmpty(type))
 			{
