@@ -107,6 +107,7 @@ namespace HRMS
                     State = objSbFindMode.State,
                     StateId = objSbFindMode.StateId,
                     TravelAppDate = objSbFindMode.TravelAppDate,
+                    TravelAppId = objSbFindMode.TravelAppId,
                     TravelToDate = objSbFindMode.TravelToDate,
                     TravelTypeId = objSbFindMode.TravelTypeId,
                     TravelTypeNm = objSbFindMode.TravelTypeNm,
