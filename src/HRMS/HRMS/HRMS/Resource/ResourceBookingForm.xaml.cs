@@ -67,6 +67,9 @@ namespace HRMS
                 await GetReason();
                 await GetName();
                 IndicatiorResource.IsRunning = false;
+                PckrResourcePremises.Items.Clear();
+                PckrResourceReason.Items.Clear();
+                PckrResourceName.Items.Clear();
                 
                 if (DicPremises != null && DicPremises.Count > 0)
                 {
@@ -141,6 +144,7 @@ namespace HRMS
         {
             base.OnDisappearing();
             PckrResourceReason.SelectedIndexChanged -= PckrResourceReason_SelectedIndexChanged;
+            PckrResourceName.SelectedIndexChanged -= PckrResourceName_SelectedIndexChanged;
             btnSubmit.Clicked -= BtnSubmit_Clicked;
             btnCancel.Clicked -= BtnCancel_Clicked;
             lblContact.EntryTextChanged -= OnTextChangedEntry;
@@ -407,7 +411,7 @@ namespace HRMS
             {
                 await DisplayAlert(AppResources.LMessage, "Please enter min. 10 and max. 15 characters in Contact Detail.", "OK");
             }
-            else if (!string.IsNullOrEmpty(EntryEstimatedCost.Text) && (string.IsNullOrEmpty(EntryEstimatedCost.Text.Trim()) && float.Parse(EntryEstimatedCost.Text) <= 0))
+            else if (!string.IsNullOrEmpty(EntryEstimatedCost.Text) && (string.IsNullOrEmpty(EntryEstimatedCost.Text.Trim()) || !float.TryParse(EntryEstimatedCost.Text, out float estimatedCost) || estimatedCost <= 0))
             {
                 await DisplayAlert(AppResources.LMessage, "Please add valid estimated cost.", "OK");
             }
