@@ -205,6 +205,11 @@ namespace HRMS.MenuController
             }
             catch (Exception ex)
             {
+                DisableYearMonthSelection(true);
+                sl.IsVisible = true;
+                DayLabels.IsVisible = true;
+                MainCalendar.IsVisible = true;
+                ActivityRunningStatus(false);
                 await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", ex.StackTrace);
             }
@@ -242,7 +247,7 @@ namespace HRMS.MenuController
                                 else if (item.Remark.ToLower().Trim().Equals(strAbsent.ToLower()))
                                 {
                                     // condition to check date is less or greater then current date.
-                                    if (DateTime.ParseExact(AttendanceTable.lstAttendanceDtl[i].AttendanceDt, "dd/MM/yyyy", null) > currDate)
+                                    if (DateTime.ParseExact(AttendanceTable.lstAttendanceDtl[i].AttendanceDt, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) > currDate)
                                     {
                                         string EmpRemark = "No Attendance Found";
                                         item.Remark = EmpRemark; item.RemarkColor = Color.FromHex("#BBBBBB");
