@@ -46,7 +46,7 @@ namespace HRMS.MenuController
                         {
                             objLeaveApplication = new LeaveApplication();
                             var fromdate = lstLeaveApplication_Back.LstLvAppDtl[index].FromDate;
-                            DateTime date = DateTime.ParseExact(fromdate, "dd/MM/yyyy", null);
+                            DateTime date = DateTime.ParseExact(fromdate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                             var number = date.Day;
                             if (number.ToString().Length == 1)
                             {
