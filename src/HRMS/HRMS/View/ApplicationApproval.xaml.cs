@@ -1189,7 +1189,7 @@ namespace HRMS
             {
                 case 0://LA
                     tempobj = new List<LeaveLst>();
-                    tempobj = objLstLeaveLst.Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
+                    tempobj = (objLstLeaveLst ?? new List<LeaveLst>()).Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
                     if (tempobj.Count != 0)
                     {
                         return true;
@@ -1197,7 +1197,7 @@ namespace HRMS
                     return false;
                 case 1://OD
                     tempobj1 = new List<OnDutyLst>();
-                    tempobj1 = objLstOnDutyLst.Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
+                    tempobj1 = (objLstOnDutyLst ?? new List<OnDutyLst>()).Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
                     if (tempobj1.Count != 0)
                     {
                         return true;
@@ -1205,7 +1205,7 @@ namespace HRMS
                     return false;
                 case 2://COFF
                     tempobj2 = new List<COFFLst>();
-                    tempobj2 = objLstCOFFLst.Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
+                    tempobj2 = (objLstCOFFLst ?? new List<COFFLst>()).Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
                     if (tempobj2.Count != 0)
                     {
                         return true;
@@ -1213,7 +1213,7 @@ namespace HRMS
                     return false;
                 case 3://MP
                     tempobj3 = new List<MissPunchLst>();
-                    tempobj3 = objLstMissPunchLst.Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
+                    tempobj3 = (objLstMissPunchLst ?? new List<MissPunchLst>()).Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
                     if (tempobj3.Count != 0)
                     {
                         return true;
@@ -1221,7 +1221,7 @@ namespace HRMS
                     return false;
                 case 4://LCEG
                     tempobj4 = new List<LCEGLst>();
-                    tempobj4 = objLstLCEGLst.Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
+                    tempobj4 = (objLstLCEGLst ?? new List<LCEGLst>()).Where(s => s.CheckSelect.ToString() == "check_sel.png").ToList();
                     if (tempobj4.Count != 0)
                     {
                         return true;
