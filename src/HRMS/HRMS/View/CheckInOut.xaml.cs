@@ -280,7 +280,7 @@ namespace HRMS
                                 locator.DesiredAccuracy = 50;
                                 locator.AllowsBackgroundUpdates = true;
 
-                                position = await locator.GetPositionAsync(Timeout.Infinite);
+                                position = await locator.GetPositionAsync(20000);
                             }
                             if (position != null)
                             {
