@@ -37,7 +37,7 @@ namespace HRMS
 				{
 					await DisplayAlert(AppResources.LMessage, "Lodgging days cannot be null.", "OK");					
 				}		
-				else if (!((Convert.ToInt32(TxtLodgingDays_C.Text) >= (DPckrToDate_C.Date - DPckrFromDate_C.Date).Days - 3) 
+				else if (!int.TryParse(TxtLodgingDays_C.Text, out int lodgingDays) || !((Convert.ToInt32(TxtLodgingDays_C.Text) >= (DPckrToDate_C.Date - DPckrFromDate_C.Date).Days - 3) 
 				   && (Convert.ToInt32(TxtLodgingDays_C.Text) <= (DPckrToDate_C.Date - DPckrFromDate_C.Date).Days + 3)) || (Convert.ToInt32(TxtLodgingDays_C.Text) < 0))
 				{
 					if ((DPckrToDate_C.Date - DPckrFromDate_C.Date).Days - 3 <= 0)
@@ -45,11 +45,11 @@ namespace HRMS
 					else
 						await DisplayAlert(AppResources.LMessage, "Lodgging days has to be in the range " + ((DPckrToDate_C.Date - DPckrFromDate_C.Date).Days - 3) + " - " + ((DPckrToDate_C.Date - DPckrFromDate_C.Date).Days + 3), "OK");					
 				}								
-				else if (String.IsNullOrEmpty(TxtExpenseAmount_C.Text.Trim())) // Amount cannot be null
+				else if (String.IsNullOrWhiteSpace(TxtExpenseAmount_C.Text)) // Amount cannot be null
 				{
 					await DisplayAlert(AppResources.LMessage, "Please add valid Amount.", "OK");
 				}
-				else if (String.IsNullOrEmpty(EditorDetails_C.Text.Trim())) // Details cannot be null
+				else if (String.IsNullOrWhiteSpace(EditorDetails_C.Text)) // Details cannot be null
 				{
 					await DisplayAlert(AppResources.LMessage, "Please add valid details.", "OK");
 				}
@@ -118,11 +118,11 @@ namespace HRMS
 				{
 					await DisplayAlert(AppResources.LMessage, "Expense date should be between " + AppFindObj.TravelFromDate + " to " + AppFindObj.TravelToDate, "OK");
 				}
-				else if (String.IsNullOrEmpty(TxtExpenseAmount_D.Text.Trim())) // Amount cannot be null
+				else if (String.IsNullOrWhiteSpace(TxtExpenseAmount_D.Text)) // Amount cannot be null
 				{
 					await DisplayAlert(AppResources.LMessage, "Please add valid expense amount.", "OK");
 				}
-				else if (String.IsNullOrEmpty(EditorDetails_D.Text.Trim())) // Details cannot be null
+				else if (String.IsNullOrWhiteSpace(EditorDetails_D.Text)) // Details cannot be null
 				{
 					await DisplayAlert(AppResources.LMessage, "Please add valid details.", "OK");
 				}
