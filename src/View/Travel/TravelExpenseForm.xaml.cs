@@ -92,6 +92,7 @@ namespace HRMS
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            handlersAttached = false;
             btnSubmit_A.Clicked -= BtnSubmit_A_Clicked;
             btnCancel_A.Clicked -= BtnCancel_A_Clicked;
 

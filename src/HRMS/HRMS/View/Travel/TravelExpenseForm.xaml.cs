@@ -25,6 +25,7 @@ namespace HRMS
         public static bool FromPopUp = false;
         public static bool FromAttachmentPopup = false;
         public static string AttachmentType = "";
+        private bool handlersAttached = false;
 
         protected override async void OnAppearing()
         {
@@ -159,7 +160,7 @@ namespace HRMS
 
                 }
 
-                AppID.Text = AppFindObj.ApplicationID;
+                AppID.Text = AppFindObj?.ApplicationID;
                 if (this.PckrTravelMode_A.Items.Count <= 0)
                     foreach (var i in DicTravelMode.Keys)
                     {
@@ -241,6 +242,9 @@ namespace HRMS
 
             //Enabling the buttons that are used for actually submitting the expense form and cancelling any kind of expense form forms FormA through FormF
 
+            if (!this.handlersAttached)
+            {
+            this.handlersAttached = true;
             this.btnSubmit_A.Clicked += BtnSubmit_A_Clicked;
             this.btnCancel_A.Clicked += BtnCancel_A_Clicked;
 
@@ -281,6 +285,7 @@ namespace HRMS
             this.TxtExpenseAmount_F.EntryTextChanged += TxtExpenseAmount_F_TextChanged;
 
             this.TxtDistance_E.EntryTextChanged += TxtDistance_E_TextChanged;
+            }
 
 
 
