@@ -157,6 +157,8 @@ namespace HRMS
                             }
                         }
                         lst_find.ItemsSource = tempFindObj;
+                        NoRecordFound.IsVisible = false;
+                        lst_find.IsVisible = true;
                     }
                     else
                     {
