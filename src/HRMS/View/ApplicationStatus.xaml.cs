@@ -110,6 +110,7 @@ namespace HRMS
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            index = 1;
             repoAllApplicationStatusRepository = new AllApplicationStatusRepository(App._sqlitePlatform, App._dbpath);
             repoAllApplicationStatusRepository.CreateTable();
             if (App.CheckInternetConnection())
