@@ -45,7 +45,6 @@ namespace HRMS.View.CompanyCommunication
                 {
                     if (App.CheckInternetConnection())
                     {
-                        objVacancyRepository.DropTable();
                         objVacancyRepository.CreateTable();
                             
                         actIndicator2.IsRunning = true;
@@ -53,7 +52,6 @@ namespace HRMS.View.CompanyCommunication
                         await CallWebService();
 
                         actIndicator2.IsRunning = false;
-                        flag = 1;
                     }
                     else
                     {
@@ -108,6 +106,10 @@ namespace HRMS.View.CompanyCommunication
 
                 if (objRootObject != null)
                 {
+                    objVacancyRepository.DropTable();
+                    objVacancyRepository.CreateTable();
+                    flag = 1;
+
                     if (objRootObject.Flag == true)
                     {
                         lstObjVacancyList = new List<LstVacancyDtl>();
@@ -145,11 +147,13 @@ namespace HRMS.View.CompanyCommunication
                 }
                 else
                 {
+                    GetDataFromLocalDB();
                     await DisplayAlert(AppResources.LError, AppResources.LServerError, "OK");
                 }
             }
             catch (WebException webEx)
             {
+                GetDataFromLocalDB();
                 await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", webEx.StackTrace);
             }
