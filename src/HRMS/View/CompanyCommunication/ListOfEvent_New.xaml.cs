@@ -185,7 +185,7 @@ namespace HRMS.View.CompanyCommunication
                 var selectedEvent = (sender as ListView).SelectedItem as SbEventLst;
                 if (selectedEvent != null)
                     Navigation.PushAsync(
-                        new EventListDetail(selectedEvent.EventID, selectedEvent.EventPrimaryImage));
+                        new EventListDetail(selectedEvent.EventID_Left, selectedEvent.EventPrimaryImage_Left));
             }
         }
 
