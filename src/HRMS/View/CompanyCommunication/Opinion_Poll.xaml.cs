@@ -174,6 +174,7 @@ namespace HRMS.View.CompanyCommunication
                             //to dispaly unanswered key always and at last
                             if (value == myListH.Count)
                             {
+                                stk = new StackLayout { Orientation = StackOrientation.Horizontal };
                                 var img = new Image()
                                 {
                                     HeightRequest = 20,
@@ -197,7 +198,7 @@ namespace HRMS.View.CompanyCommunication
                         for (int j = 0; j < count.Count(); j++)
                         {
                             string[] splt = count[j].Split('-');
-                            result.Add(myListH[j].Trim(), double.Parse(splt[1].Trim().Remove(2)));
+                            result.Add(myListH[j].Trim(), double.Parse(new string(splt[1].Trim().TakeWhile(c => char.IsDigit(c) || c == '.').ToArray())));
 
                         }
                         opie.Value = result;
