@@ -48,7 +48,7 @@ namespace HRMS.View.Miscellaneous
             {
                 RootObject_Award objAward = await GetResponseFromWebService.GetResponse<RootObject_Award>(ServiceURL.GetAwardList + "EmpCd=" + _empCode);
 
-                if (objAward.Flag)
+                if (objAward != null && objAward.Flag)
                 {
                     if (lstAwardMemo.IsVisible == false || stkForNoRecordFound.IsVisible == true)
                     {
