@@ -188,7 +188,7 @@ namespace HRMS
 
             PckrTravelType.SelectedIndexChanged += (object sender, EventArgs e) =>
             {
-                if (PckrTravelType.Items[PckrTravelType.SelectedIndex].Equals(domesticTravelType))
+                if (PckrTravelType.SelectedIndex >= 0 && PckrTravelType.Items[PckrTravelType.SelectedIndex].Equals(domesticTravelType))
                 {
                     int index = PickerCurrency.Items.IndexOf(CurrencyType);
                     PickerCurrency.SelectedIndex = Convert.ToInt32(index);
@@ -381,6 +381,7 @@ namespace HRMS
                     {
                         Controls.HelperToast.LongMessage(res.Message);
                         ClearFormContent();
+                        await Navigation.PopAsync();
                     }
                     else
                     {
@@ -629,8 +630,6 @@ namespace HRMS
                     this.Indicatior.IsRunning = true;
                     await SubmitTravelApplication();
                     this.Indicatior.IsRunning = false;
-                    if (Object != null)
-                       await Navigation.PopAsync();
                 }
                 else
                     await DisplayAlert(AppResources.LAlert, AppResources.LInternetConnection, "OK");
