@@ -17,7 +17,7 @@ namespace HRMS
         {
             {
                 var action = await DisplayActionSheet("Choose Mode", "Cancel", null, "Take photo", "From gallery");
-                if (action != null)
+                if (action != null && action != "Cancel")
                 {
                     if (action != "From gallery")
                     {
