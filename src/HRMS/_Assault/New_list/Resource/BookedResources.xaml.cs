@@ -132,6 +132,8 @@ namespace HRMS
 
                 if (bookedResourcesList != null && bookedResourcesList.Count > 0)
                 {
+                    LstBookedResources.IsVisible = true;
+                    NoRecordFound.IsVisible = false;
                     LstBookedResources.ItemsSource = bookedResourcesList;
                 }
                 else
@@ -170,9 +172,9 @@ namespace HRMS
                         if (tempBookedResources == null || index == 1)
                         {
                             tempBookedResources = new ObservableCollection<HRMS.ServiceLayer.ServiceClasses.SbOnSelectResourceName>();
-                            tempBookedResources = objBookedResourceList.SbOnSelectResourceName;
+                            tempBookedResources = objBookedResourceList.SbOnSelectResourceName ?? new ObservableCollection<HRMS.ServiceLayer.ServiceClasses.SbOnSelectResourceName>();
 
-                            foreach (var item in objBookedResourceList.SbOnSelectResourceName)
+                            foreach (var item in tempBookedResources)
                             {
                                 objResourceManagementRepository.Save(item);
                             }
