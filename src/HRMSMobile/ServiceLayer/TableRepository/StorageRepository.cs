@@ -185,7 +185,15 @@ namespace HRMS.TableRepository
         //for update existing data
         public void UpdateLeave(Profile objProfile)
         {
-            dbConn.Update(new StorageList { EmpCode = objProfile.EmpCode, SLBalance = objProfile.SLBalance, COFFBalance = objProfile.COFFBalance, CLBalance = objProfile.CLBalance, PLBalance = objProfile.PLBalance });
+            var existing = dbConn.Query<StorageList>("select * from StorageList Where EmpCode = ?", objProfile.EmpCode).FirstOrDefault();
+            if (existing != null)
+            {
+                existing.SLBalance = objProfile.SLBalance;
+                existing.COFFBalance = objProfile.COFFBalance;
+                existing.CLBalance = objProfile.CLBalance;
+                existing.PLBalance = objProfile.PLBalance;
+                dbConn.Update(existing);
+            }
         }
 
         #endregion
