@@ -36,7 +36,7 @@ namespace HRMS
 			            foreach (var v in obj.SbTravelExpenseList)
 			            {
 			                v.Listtype = "A";
-			                totalAmount += Convert.ToDouble(v.Amount);
+			                totalAmount += string.IsNullOrEmpty(v.Amount) ? 0 : Convert.ToDouble(v.Amount);
 			                v.TravelModeExpenseID = "A_" + v.TravelModeExpenseID;
 			                v.HeaderColor = Color.FromRgba(126, 126, 126,50);
 
@@ -162,7 +162,7 @@ namespace HRMS
 
                         foreach (var v in obj.SbTravelExpenseList)
                         {
-                            totalAmount += Convert.ToDouble(v.Amount);
+                            totalAmount += string.IsNullOrEmpty(v.Amount) ? 0 : Convert.ToDouble(v.Amount);
 
                             if (!string.IsNullOrEmpty(AppFindObj.ApprovalStatus) && AppFindObj.ApprovalStatus.Contains("Already Approved"))
                             {
