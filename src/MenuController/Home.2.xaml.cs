@@ -74,7 +74,7 @@ namespace HRMS.MenuController
 
                 if (App.CheckInternetConnection())
                 {
-                    if (flag == 0)
+                    if (flag != 1)
                     {
                         GrdactIndicatorForUserProfile.IsVisible = true;
                         actIndicatorForUserProfile.IsRunning = true;
@@ -125,9 +125,12 @@ namespace HRMS.MenuController
                         {
                             d = DateTime.ParseExact(objProfile.Join_Dt, "dd/MM/yyyy", null);
                         }
+                        bool buildCalendar = flag == 0;
                         flag = 1;
-                        ActivityRunningStatus(true);
 
+                        if (buildCalendar)
+                        {
+                        ActivityRunningStatus(true);
                         #region Calendar Code
                         //MonthNavigation
                         MonthNavigation.HeightRequest = Device.OS == TargetPlatform.Windows ? 50 : 32;
@@ -239,6 +242,7 @@ namespace HRMS.MenuController
                         MainGrid.Children.Add(MainCalendar);
                         MainView.Children.Add(MainGrid);
                         #endregion
+                        }
 
                     }
                     else
@@ -289,7 +293,7 @@ namespace HRMS.MenuController
 
                     if (flag == 0)
                     {
-                        flag = 1;
+                        flag = 2;
                         ActivityRunningStatus(true);
 
                         #region Calendar Code
@@ -415,7 +419,8 @@ namespace HRMS.MenuController
                 await Xamarin.Forms.DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", com.StackTrace);
             }
             Favstk.Padding = -5;
-            Favstk.Children.Add(itm._layout);
+            if (!Favstk.Children.Contains(itm._layout))
+                Favstk.Children.Add(itm._layout);
 
             itm.CreatePanel();
             itm.BindItemTemplate("FavoriteListItems", this);
