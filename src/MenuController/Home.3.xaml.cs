@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -39,15 +40,15 @@ namespace HRMS.MenuController
                         StkForEvents.Children.Clear();
                         List<SbEventLst> newlst = new List<SbEventLst>();
                         /*First order by day*/
-                        newlst = rootObjforEvent.SbEventLst.OrderBy(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", null).Day).ToList();
+                        newlst = rootObjforEvent.SbEventLst.OrderBy(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", CultureInfo.InvariantCulture).Day).ToList();
                         /*then order by month*/
-                        newlst = newlst.OrderBy(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", null).Month).ToList();
+                        newlst = newlst.OrderBy(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", CultureInfo.InvariantCulture).Month).ToList();
                         /*last order by year, latest first, and take five*/
-                        newlst = newlst.OrderByDescending(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", null).Year).Take(5).ToList();
+                        newlst = newlst.OrderByDescending(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", CultureInfo.InvariantCulture).Year).Take(5).ToList();
                         for (int i = 0; i < newlst.Count; i++)
                         {
                             SbEventLst eventLstObj = new SbEventLst();
-                            DateTime _date = DateTime.ParseExact(newlst[i].EventDate, "dd/MM/yyyy", null);
+                            DateTime _date = DateTime.ParseExact(newlst[i].EventDate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                             eventLstObj.DateLabel = _date.Day.ToString();/*Convert the DateTime type to String Type*/
                             eventLstObj.MonthLabel = _date.ToString("MMM");
                             #region Calender Image
