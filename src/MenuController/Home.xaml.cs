@@ -487,7 +487,8 @@ namespace HRMS.MenuController
                 else if (Status == "Status_Drawer")
                 {
                     stackforfav.IsVisible = true;
-                    stackforfav.Children.Add(itm);
+                    if (!stackforfav.Children.Contains(itm))
+                        stackforfav.Children.Add(itm);
                     if (App.CheckInternetConnection() && App.ServerAccessibilityStatus == ServerAccessibility.ServerAccessible)
                     {
                         GetDataFromLocalDB_Event(currDate.ToString("dd/MM/yyyy"), App.Role_Id);
