@@ -697,10 +697,10 @@ namespace HRMS.MenuController
 			App.repoStorage.CreateStorageTable();
 			repoFavorite.DropTable();
 			repoLocation.DropTable();
-			repoAttendanceDtlRepository.CreateTable();
-			repoApplicationApprovalRepository.CreateTable();
-			repoAllApplicationStatusRepository.CreateTable();
-			repoResourceManagementRepository.CreateTable();
+			repoAttendanceDtlRepository.DropTable();
+			repoApplicationApprovalRepository.DropTable();
+			repoAllApplicationStatusRepository.DropTable();
+			repoResourceManagementRepository.DropTable();
 		}
 		#endregion
 		#region sidemenu2 event's methods

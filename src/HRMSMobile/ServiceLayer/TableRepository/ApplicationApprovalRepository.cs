@@ -42,6 +42,12 @@ namespace HRMS.TableRepository
             dbConn.CreateTable<CommanApproval>();
         }
 
+        // Drop CommanApproval Table
+        public void DropTable()
+        {
+            dbConn.DropTable<CommanApproval>();
+        }
+
         #region CommanApproval Data
 
         // Get the stored applications of one type

@@ -54,6 +54,13 @@ namespace HRMS.TableRepository
             Connection.CreateTable<LstEntityData>();
         }
 
+        // Drop both tables
+        public void DropTable()
+        {
+            Connection.DropTable<AttendanceDtl>();
+            Connection.DropTable<LstEntityData>();
+        }
+
         // Close the database connection; the next call opens it again
         public void Dispose()
         {
