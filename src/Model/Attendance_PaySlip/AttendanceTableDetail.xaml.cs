@@ -94,7 +94,7 @@ namespace HRMS.View.Attendance_PaySlip
                 stkShift.IsVisible = true;
             }
             BindingContext = obj;
-            DateTime dt = DateTime.ParseExact(obj.AttendanceDt, "dd/MM/yyyy", null);
+            DateTime dt = DateTime.ParseExact(obj.AttendanceDt, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             string date = dt.Date.ToString("dd MMM yyyy, dddd");
 
             Title = date;
