@@ -199,6 +199,11 @@ namespace HRMS.MenuController
             }
             catch (Exception ex)
             {
+                DisableYearMonthSelection(true);
+                sl.IsVisible = true;
+                DayLabels.IsVisible = true;
+                MainCalendar.IsVisible = true;
+                ActivityRunningStatus(false);
                 string exception = ex.StackTrace;
                 await this.DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", exception);
@@ -234,6 +239,11 @@ namespace HRMS.MenuController
             }
             catch (Exception ex)
             {
+                sl.IsVisible = true;
+                monthsyear.IsVisible = true;
+                DayLabels.IsVisible = true;
+                MainCalendar.IsVisible = true;
+                ActivityRunningStatus(false);
                 string exception = ex.StackTrace;
                 await this.DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", exception);
