@@ -384,6 +384,10 @@ namespace HRMS.View.Attendance_PaySlip
                 await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 string s = WEx.Message;
             }
+            catch (Exception ex)
+            {
+                string s = ex.Message;
+            }
 
         }
         private void GetDataFromLocalDB()
@@ -419,11 +423,11 @@ namespace HRMS.View.Attendance_PaySlip
                             ObjAttendanceTability.WorkingHrs = ObjLstAttendanceDtl[i].WorkingHrs;
                             ObjAttendanceTability.Shift = ObjLstAttendanceDtl[i].Shift;
                             ObjAttendanceTability.Reason = ObjLstAttendanceDtl[i].Reason;
-                            if (ObjLstAttendanceDtl[i].Remark.Equals(strFullDay.ToLower()))
+                            if (ObjLstAttendanceDtl[i].Remark.Equals(strFullDay, StringComparison.OrdinalIgnoreCase))
                             {
                                 ObjAttendanceTability.RemarkColor = Color.FromHex(fullDayLightGreenHex);
                             }
-                            else if (ObjLstAttendanceDtl[i].Remark.Equals(strAbsent.ToLower()) || ObjLstAttendanceDtl[i].Remark.Trim().Equals("No Attendance Found"))
+                            else if (ObjLstAttendanceDtl[i].Remark.Equals(strAbsent, StringComparison.OrdinalIgnoreCase) || ObjLstAttendanceDtl[i].Remark.Trim().Equals("No Attendance Found"))
                             {
                                 if (DateTime.ParseExact(ObjLstAttendanceDtl[i].AttendanceDt, "dd/MM/yyyy", null) > currDate)
                                 {
@@ -434,7 +438,7 @@ namespace HRMS.View.Attendance_PaySlip
                                     ObjAttendanceTability.RemarkColor = Color.FromHex(absentRedHex);
                                 }
                             }
-                            else if (ObjLstAttendanceDtl[i].Remark.Equals(strOnLeave.ToLower()))
+                            else if (ObjLstAttendanceDtl[i].Remark.Equals(strOnLeave, StringComparison.OrdinalIgnoreCase))
                             {
                                 ObjAttendanceTability.RemarkColor = Color.FromHex(onLeaveOrangeHex);
                             }
@@ -446,18 +450,18 @@ namespace HRMS.View.Attendance_PaySlip
                             {
                                 ObjAttendanceTability.RemarkColor = Color.FromHex(holidayGreyHex);
                             }
-                            else if (ObjLstAttendanceDtl[i].Remark.Equals(strFirstHalfAbsent.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strSecondHalfAbsent.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strFirstHalfPresent.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strSecondHalfPresent.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOff.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffMon.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffTue.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffWed.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffThur.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffFri.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffSat.ToLower()) ||
-                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffSun.ToLower()))
+                            else if (ObjLstAttendanceDtl[i].Remark.Equals(strFirstHalfAbsent, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strSecondHalfAbsent, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strFirstHalfPresent, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strSecondHalfPresent, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOff, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffMon, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffTue, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffWed, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffThur, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffFri, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffSat, StringComparison.OrdinalIgnoreCase) ||
+                                ObjLstAttendanceDtl[i].Remark.Equals(strHalfDayWeekOffSun, StringComparison.OrdinalIgnoreCase))
                             {
                                 ObjAttendanceTability.RemarkColor = Color.FromHex(halfDayBlueHex);
                             }
