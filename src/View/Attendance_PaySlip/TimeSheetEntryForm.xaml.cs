@@ -93,6 +93,7 @@ namespace HRMS.View.Attendance_PaySlip
                     await CallGetWebService_ActivityType();
                     await CallGetWebService_SelfActivity(objForLstTimeSheetDtl.ActivityTypeCd);
                     MakeControlDisable(true);
+                    DatePickerDate.IsEnabled = false;
                     actIndicator1.IsRunning = false;
                     PckrActivityType.SelectedIndexChanged -= PckrActivityType_SelectedIndexChanged;
                     PckrActivityType.SelectedIndex = PckrActivityType.Items.IndexOf(objForLstTimeSheetDtl.ActivityTypeNm);
@@ -308,6 +309,7 @@ namespace HRMS.View.Attendance_PaySlip
                 Picker objActivityType = sender as Picker;
                 strkey = DicObjActivityType.FirstOrDefault(x => x.Value == objActivityType.Items[objActivityType.SelectedIndex]).Key;
                 PickedActivityType = strkey;
+                PickedSelfActivity = string.Empty;
                 if (strkey != null)
                 {
                     if (App.CheckInternetConnection())
