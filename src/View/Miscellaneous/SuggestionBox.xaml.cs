@@ -141,6 +141,8 @@ namespace HRMS.View.Miscellaneous
             {
                 if (obj.Flag)
                 {
+                    myDictionary.Clear();
+                    pickerSuggestionBox.Items.Clear();
                     for (int i = 0; i < obj.SuggTP.Count; i++)
                     {
                         myDictionary.Add(obj.SuggTP[i].SuggestionTypeNm, obj.SuggTP[i].SuggestionTypeCd);
