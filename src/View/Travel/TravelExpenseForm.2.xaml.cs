@@ -50,8 +50,8 @@ namespace HRMS
                 {
                     entObj.HasAttachmentFile = "Y";
                     string[] Ext = AttachedFile_C.FileName.Split('.');
-                    entObj.AttachFileExt = Ext[1];
-                    entObj.AttachFileName = Ext[0];
+                    entObj.AttachFileExt = System.IO.Path.GetExtension(AttachedFile_C.FileName).TrimStart('.');
+                    entObj.AttachFileName = System.IO.Path.GetFileNameWithoutExtension(AttachedFile_C.FileName);
                     entObj.AttachmentFileBytes = Convert.ToBase64String(AttachedFile_C.DataArray, 0, AttachedFile_C.DataArray.Length);                    
                 }
                 else if (AttachedImage_C != null)
@@ -77,8 +77,6 @@ namespace HRMS
                 }
                     string ent = JsonConvert.SerializeObject(entObj);
 
-                    EditImageName = "";
-                    EditImageExt = "";
                     
                     //post url
                     RootObjectExpenseId myDeserializedClass = null;
@@ -101,6 +99,8 @@ namespace HRMS
                                     SeperatorC.IsVisible = false;
                                 }
                                 EditAttachedImage = new Byte[0];
+                                EditImageName = "";
+                                EditImageExt = "";
                             }
                             else
                             {
@@ -160,8 +160,8 @@ namespace HRMS
                 {
                     entObj.HasAttachmentFile = "Y";
                     string[] Ext = AttachedFile_D.FileName.Split('.');
-                    entObj.AttachFileExt = Ext[1];
-                    entObj.AttachFileName = Ext[0];
+                    entObj.AttachFileExt = System.IO.Path.GetExtension(AttachedFile_D.FileName).TrimStart('.');
+                    entObj.AttachFileName = System.IO.Path.GetFileNameWithoutExtension(AttachedFile_D.FileName);
                     entObj.AttachmentFileBytes = Convert.ToBase64String(AttachedFile_D.DataArray, 0, AttachedFile_D.DataArray.Length);
                 }
                 else if (AttachedImage_D != null)
