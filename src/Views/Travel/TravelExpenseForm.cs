@@ -47,11 +47,11 @@ namespace HRMS
                 await DisplayAlert(AppResources.LMessage, "Please select travel mode.", "OK");
             else if (this.pckrTravelClass_A.SelectedIndex == -1)
                 await DisplayAlert(AppResources.LMessage, "Please select travel class.", "OK");
-            else if (string.IsNullOrEmpty(this.TxtAmount_A.Text.Trim()))
+            else if (string.IsNullOrEmpty(this.TxtAmount_A.Text?.Trim()))
                 await DisplayAlert(AppResources.LMessage, "Please add valid Ticket Amount.", "OK");
             else if (!CheckDate("A", ""))
                 await DisplayAlert(AppResources.LMessage, "Travel date should be between " + AppFindObj.TravelFromDate + " to " + AppFindObj.TravelToDate, "OK");
-            else if (string.IsNullOrEmpty(this.EditorDetails_A.Text.Trim()))
+            else if (string.IsNullOrEmpty(this.EditorDetails_A.Text?.Trim()))
                 await DisplayAlert(AppResources.LMessage, "Please add valid details.", "OK");
             else if (this.TxtAmount_A.Text == ".")
                 await DisplayAlert(AppResources.LMessage, "Amount is not valid", "OK");
@@ -109,11 +109,11 @@ namespace HRMS
 
             if (this.pckrTravelClass_B.SelectedIndex == -1)
                 await DisplayAlert(AppResources.LMessage, "Please select travel class.", "OK");
-            else if (string.IsNullOrEmpty(this.TxtAmount_B.Text.Trim()))
+            else if (string.IsNullOrEmpty(this.TxtAmount_B.Text?.Trim()))
                 await DisplayAlert(AppResources.LMessage, "Please add valid amount.", "OK");
             else if (!CheckDate("B", ""))
                 await DisplayAlert(AppResources.LMessage, "Travel date should be between " + AppFindObj.TravelFromDate + " to " + AppFindObj.TravelToDate, "OK");
-            else if (string.IsNullOrEmpty(this.EditorDetails_B.Text.Trim()))
+            else if (string.IsNullOrEmpty(this.EditorDetails_B.Text?.Trim()))
                 await DisplayAlert(AppResources.LMessage, "Please enter valid details.", "OK");
             else if (this.TxtAmount_B.Text == ".")
                 await DisplayAlert(AppResources.LMessage, "Amount is not valid", "OK");
