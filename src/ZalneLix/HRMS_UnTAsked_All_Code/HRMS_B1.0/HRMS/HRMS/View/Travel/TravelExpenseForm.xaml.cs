@@ -51,8 +51,8 @@ namespace HRMS
                 {
                     postClaim.HasAttachmentFile = "Y";
                     string[] ch = AttachedFile_A.FileName.Split('.');
-                    postClaim.AttachFileExt = ch[1];
-                    postClaim.AttachFileName = ch[0];
+                    postClaim.AttachFileExt = Path.GetExtension(AttachedFile_A.FileName).TrimStart('.');
+                    postClaim.AttachFileName = Path.GetFileNameWithoutExtension(AttachedFile_A.FileName);
                     postClaim.AttachmentFileBytes = Convert.ToBase64String(AttachedFile_A.DataArray, 0, AttachedFile_A.DataArray.Length);
                 }
                 else if (AttachedImage_A != null)
@@ -206,8 +206,8 @@ namespace HRMS
                 postClaim.AppDt = App.GetDate(DateTime.Now);
                 int days = (int)(DtTodateL.Date - DtFromDateL.Date).TotalDays + 1;
                 postClaim.ExpenseDate = DtFromDateL.Date.ToString("dd/MM/yyy");
-                postClaim.AppFromDate = AppFindObj.TravelToDate;
-                postClaim.AppToDate = AppFindObj.TravelFromDate;
+                postClaim.AppFromDate = AppFindObj.TravelFromDate;
+                postClaim.AppToDate = AppFindObj.TravelToDate;
                 postClaim.NoOfDays = days;
                 postClaim.GradeAmount = Convert.ToDecimal(TxtGradeA.Text.Trim());
                 postClaim.Remarks = EditorDetailsBoarding.Text.Trim();
