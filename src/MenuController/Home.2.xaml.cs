@@ -123,7 +123,7 @@ namespace HRMS.MenuController
 
                         if (!string.IsNullOrEmpty(objProfile.Join_Dt))
                         {
-                            d = DateTime.ParseExact(objProfile.Join_Dt, "dd/MM/yyyy", null);
+                            d = DateTime.ParseExact(objProfile.Join_Dt, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                         }
                         bool buildCalendar = flag == 0;
                         flag = 1;

@@ -205,7 +205,7 @@ namespace HRMS.MenuController
                     for (int i = 0; i < 6 && i < ObjLstAllApplicationStatus.Count; i++)
                     {
                         objLeaveApplication = new LeaveApplication();
-                        DateTime d = DateTime.ParseExact(ObjLstAllApplicationStatus[i].FromDate, "dd/MM/yyyy", null);
+                        DateTime d = DateTime.ParseExact(ObjLstAllApplicationStatus[i].FromDate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                         if (d.Day.ToString().Length == 1)
                         {
                             objLeaveApplication.DateLabel = "0" + d.Day.ToString();
@@ -401,7 +401,7 @@ namespace HRMS.MenuController
                                 for (int i = 0; i < 6 && i < datapopup.Treenode.Count; i++)
                                 {
                                     objLeaveApplication = new LeaveApplication();
-                                    d = DateTime.ParseExact(datapopup.Treenode[i].App_FrmDt, "dd/MM/yyyy", null);
+                                    d = DateTime.ParseExact(datapopup.Treenode[i].App_FrmDt, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                                     if (d.Day.ToString().Length == 1)
                                     {
                                         objLeaveApplication.DateLabel = "0" + d.Day.ToString();

@@ -89,13 +89,13 @@ namespace HRMS
             {
                 this.DPickerFrom.IsVisible = true;
                 this.DPickerFrom.IsEnabled = true;
-                this.DPickerFrom.Date = DateTime.ParseExact(frmDate, "dd/MM/yyyy", null);
+                this.DPickerFrom.Date = DateTime.ParseExact(frmDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             }
             if (string.IsNullOrEmpty(toDate) == false)
             {
                 this.DPickerTo.IsVisible = true;
                 this.DPickerTo.IsEnabled = true;
-                this.DPickerTo.Date = DateTime.ParseExact(toDate, "dd/MM/yyyy", null);
+                this.DPickerTo.Date = DateTime.ParseExact(toDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             }
             #endregion
             #region "Unselect after item selcted"

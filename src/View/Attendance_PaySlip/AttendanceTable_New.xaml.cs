@@ -285,7 +285,7 @@ namespace HRMS.View.Attendance_PaySlip
                             }
                             else if (objRootObject_AttendanceTable.lstAttendanceDtl[i].Remark.Equals(strAbsent))
                             {
-                                if (DateTime.ParseExact(objRootObject_AttendanceTable.lstAttendanceDtl[i].AttendanceDt, "dd/MM/yyyy", null) > currDate)
+                                if (DateTime.ParseExact(objRootObject_AttendanceTable.lstAttendanceDtl[i].AttendanceDt, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) > currDate)
                                 {
                                     string str = "No Attendance Found";
                                     ObjAttendanceTbl.Remark = str; 
@@ -429,7 +429,7 @@ namespace HRMS.View.Attendance_PaySlip
                             }
                             else if (ObjLstAttendanceDtl[i].Remark.Equals(strAbsent, StringComparison.OrdinalIgnoreCase) || ObjLstAttendanceDtl[i].Remark.Trim().Equals("No Attendance Found"))
                             {
-                                if (DateTime.ParseExact(ObjLstAttendanceDtl[i].AttendanceDt, "dd/MM/yyyy", null) > currDate)
+                                if (DateTime.ParseExact(ObjLstAttendanceDtl[i].AttendanceDt, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) > currDate)
                                 {
                                     ObjAttendanceTability.RemarkColor = Color.FromHex("#BBBBBB");
                                 }

@@ -41,7 +41,7 @@ namespace HRMS.View.Attendance_PaySlip
                 flag = 0;
 				if (App.Join_Dt != null)
 				{
-					d = DateTime.ParseExact(App.Join_Dt, "dd/MM/yyyy", null);
+					d = DateTime.ParseExact(App.Join_Dt, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 				}
 				if (Device.OS == TargetPlatform.Android)
                 {

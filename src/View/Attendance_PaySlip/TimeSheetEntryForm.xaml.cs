@@ -81,7 +81,7 @@ namespace HRMS.View.Attendance_PaySlip
             {
                 btnTimeSheetEntrysave.Text = "UPDATE";
                 DatePickerDate.IsEnabled = false;
-                DatePickerDate.Date = DateTime.ParseExact(objForLstTimeSheetDtl.ActivityDate, "dd/MM/yyyy", null);
+                DatePickerDate.Date = DateTime.ParseExact(objForLstTimeSheetDtl.ActivityDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                 PckrActivityType.SelectedIndexChanged += PckrActivityType_SelectedIndexChanged;
                 PckrSelfActivity.SelectedIndexChanged += PckrSelfActivity_SelectedIndexChanged;

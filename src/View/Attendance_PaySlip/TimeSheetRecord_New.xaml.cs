@@ -188,7 +188,7 @@ namespace HRMS.View.Attendance_PaySlip
                 LstTimeSheetDtl dlt = LstObjTimeSheetDtl.Where(s => s.dailyId == objClassId).FirstOrDefault();
                 if (dlt != null)
                 {
-                    dt = DateTime.ParseExact(dlt.ActivityDate, "dd/MM/yyyy", null);
+                    dt = DateTime.ParseExact(dlt.ActivityDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     d = App.GetDate(dt);
                     var pre = Navigation.NavigationStack;
                     if (pre[pre.Count - 1].GetType() != typeof(TimeSheetEntryForm))

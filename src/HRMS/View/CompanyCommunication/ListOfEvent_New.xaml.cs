@@ -84,17 +84,17 @@ namespace HRMS.View.CompanyCommunication
                             lstEvents.IsVisible = true;
                         }
                          List<SbEventLst> templst = new List<SbEventLst>();
-                         templst = rootObjGetAllEvents.SbEventLst.OrderBy(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", null).Day).
+                         templst = rootObjGetAllEvents.SbEventLst.OrderBy(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture).Day).
                              ToList()
-                                     .OrderBy(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", null).Month).ToList()
-                                     .OrderByDescending(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", null).Year).ToList();
+                                     .OrderBy(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture).Month).ToList()
+                                     .OrderByDescending(c => DateTime.ParseExact(c.EventDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture).Year).ToList();
                         for (int i = 0; i < templst.Count; i++)
                         {
                             var gl = new SbEventLst();
 
                             //  Set data for left grid
                             gl.EventID_Left = templst[i].EventID;
-                            DateTime eventDate = DateTime.ParseExact(templst[i].EventDate, "dd/MM/yyyy", null);
+                            DateTime eventDate = DateTime.ParseExact(templst[i].EventDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                             DateTime shortDate = eventDate.Date;
 
                             string date = shortDate.ToString("dd MMMM yyyy");
@@ -120,7 +120,7 @@ namespace HRMS.View.CompanyCommunication
                             {
                                 //set data for right grid
                                 gl.EventID_Right = templst[i].EventID;
-                                DateTime eventDateRight = DateTime.ParseExact(templst[i].EventDate, "dd/MM/yyyy", null);
+                                DateTime eventDateRight = DateTime.ParseExact(templst[i].EventDate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                                 DateTime shortDateRight = eventDateRight.Date;
                                 string dateRight = shortDateRight.ToString("dd MMMM yyyy");
                                 gl.EventDate_Right = dateRight;
