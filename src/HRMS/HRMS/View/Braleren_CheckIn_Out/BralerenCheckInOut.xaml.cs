@@ -326,7 +326,7 @@ namespace HRMS.View.Braleren_CheckIn_Out
                                     var locator = CrossGeolocator.Current;
                                     locator.DesiredAccuracy = 50;
                                     locator.AllowsBackgroundUpdates = true;
-                                    position = await locator.GetPositionAsync(-1, new System.Threading.CancellationToken?(), false);
+                                    position = await locator.GetPositionAsync(20000, new System.Threading.CancellationToken?(), false);
                                 }
                                 
 
