@@ -135,6 +135,11 @@ namespace HRMS.MenuController
             }
             catch (Exception ex)
             {
+                this.DisableYearMonthSelection(true);
+                sl.IsVisible = true;
+                DayLabels.IsVisible = true;
+                MainCalendar.IsVisible = true;
+                ActivityRunningStatus(false);
                 await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", ex.StackTrace);
             }
