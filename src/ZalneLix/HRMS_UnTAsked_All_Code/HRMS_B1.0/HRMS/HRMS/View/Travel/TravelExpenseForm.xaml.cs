@@ -136,8 +136,8 @@ namespace HRMS
                 {
                     postClaim.HasAttachmentFile = "Y";
                     string[] ch = AttachedFile_B.FileName.Split('.');
-                    postClaim.AttachFileExt = ch[1];
-                    postClaim.AttachFileName = ch[0];
+                    postClaim.AttachFileExt = Path.GetExtension(AttachedFile_B.FileName).TrimStart('.');
+                    postClaim.AttachFileName = Path.GetFileNameWithoutExtension(AttachedFile_B.FileName);
                     postClaim.AttachmentFileBytes = Convert.ToBase64String(AttachedFile_B.DataArray, 0, AttachedFile_B.DataArray.Length);
                 }
                 else if (AttachedImage_B != null)
@@ -222,8 +222,8 @@ namespace HRMS
                 {
                     postClaim.HasAttachmentFile = "Y";
                     string[] ch = AttachedFileBoarding.FileName.Split('.');
-                    postClaim.AttachFileExt = ch[1];
-                    postClaim.AttachFileName = ch[0];
+                    postClaim.AttachFileExt = Path.GetExtension(AttachedFileBoarding.FileName).TrimStart('.');
+                    postClaim.AttachFileName = Path.GetFileNameWithoutExtension(AttachedFileBoarding.FileName);
                     postClaim.AttachmentFileBytes = Convert.ToBase64String(AttachedFileBoarding.DataArray, 0, AttachedFileBoarding.DataArray.Length);
                 }
                 else if (AttachedImageBoarding != null)
