@@ -21,7 +21,7 @@ namespace HRMS
                     btnSubmit_E.IsEnabled = true;
                     return;
                 }
-                if (string.IsNullOrEmpty(TxtDistance_E.Text.Trim()))
+                if (string.IsNullOrEmpty(TxtDistance_E.Text?.Trim()))
                 {
                     await DisplayAlert(AppResources.LMessage, "Please add valid distance.", "OK");
                     btnSubmit_E.IsEnabled = true;
@@ -42,13 +42,13 @@ namespace HRMS
                     return;
                 }
 
-                if (string.IsNullOrEmpty(TxtAmount_E.Text.Trim()))
+                if (string.IsNullOrEmpty(TxtAmount_E.Text?.Trim()))
                 {
                     await DisplayAlert(AppResources.LMessage, "Please enter amount.", "OK");
                     btnSubmit_E.IsEnabled = true;
                     return;
                 }
-                if (string.IsNullOrEmpty(EditorDetails_E.Text.Trim()))
+                if (string.IsNullOrEmpty(EditorDetails_E.Text?.Trim()))
                 {
                     await DisplayAlert(AppResources.LMessage, "Please add valid details.", "OK");
                     btnSubmit_E.IsEnabled = true;
@@ -122,13 +122,13 @@ namespace HRMS
                     btnSubmit_F.IsEnabled = true;
                     return;
                 }
-                if (string.IsNullOrEmpty(TxtExpenseAmount_F.Text.Trim()))
+                if (string.IsNullOrEmpty(TxtExpenseAmount_F.Text?.Trim()))
                 {
                     await DisplayAlert(AppResources.LMessage, "Please add valid amount.", "OK");
                     btnSubmit_F.IsEnabled = true;
                     return;
                 }
-                if (string.IsNullOrEmpty(EditorDetails_F.Text.Trim()))
+                if (string.IsNullOrEmpty(EditorDetails_F.Text?.Trim()))
                 {
                     await DisplayAlert(AppResources.LMessage, "Please add valid Details.", "OK");
                     btnSubmit_F.IsEnabled = true;
