@@ -54,6 +54,7 @@ namespace HRMS.Tests
 			using var phone = LogIn();
 			Open("LblAttendancePaySlip", "LblAttendanceTable");
 			var rows = Rows();
+			var colours = Days().Select(d => (Color)d.RemarkColor).ToList();
 			Assert.Equal(DateTime.DaysInMonth(Today.Year, Today.Month), rows.Count);
 			Assert.StartsWith("[0] " + FirstOfMonth.ToString("dd/MM/yyyy"), rows[0]);
 
@@ -69,6 +70,7 @@ namespace HRMS.Tests
 			Assert.Contains("No Record Found", Screen.Describe());
 			Screen.Pick("MonthPicker1", Today.Month - 1);
 			Assert.Equal(rows.Count, Rows().Count);
+			Assert.Equal(colours, Days().Select(d => (Color)d.RemarkColor));
 			Assert.Contains(AppResources.OffLineModeAlert, Screen.Toasts);
 		}
 

@@ -52,6 +52,10 @@ namespace HRMS.Tests
 			Assert.False(Shown("lblForNoImages"));
 
 			Screen.Back();
+			string first = Items("lstEvents")[0].EventName_Left;
+			Screen.TapItem("lstEvents", 0);
+			Assert.Equal(first, Screen.TextOf("lblEventLabel"));
+			Screen.Back();
 			Screen.Tap("Cricket Tournament");
 			Assert.Equal("Cricket Tournament", Screen.TextOf("lblEventLabel"));
 			Assert.True(Shown("lblForNoImages"));

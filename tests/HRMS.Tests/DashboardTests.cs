@@ -217,6 +217,47 @@ namespace HRMS.Tests
 		}
 
 		[Fact]
+		public void TheNextUserOfThePhoneSeesNoneOfTheApplicationsTheLastOneLeftOffline()
+		{
+			using var phone = new Phone("PNAME", "braleren");
+			phone.LogIn("asha", "Asha@123");
+			Open("LblApplicationStatus", "LblStatus");
+			Screen.SetDate("DPickerFrom", new DateTime(2026, 10, 1));
+			Screen.Tap("lblSearch");
+			Assert.Contains("Family function", Screen.Describe());
+			Open(null, "LblLoginLogout");
+			Screen.Answer(AppResources.LYes);
+
+			phone.LogIn("vikram", "Vikram@123");
+			Environment.SetEnvironmentVariable("HRMS_ONLINE", "0");
+			Open("LblApplicationStatus", "LblStatus");
+			Screen.SetDate("DPickerFrom", new DateTime(2026, 10, 1));
+			Screen.Tap("lblSearch");
+			Assert.DoesNotContain("Family function", Screen.Describe());
+		}
+
+		[Fact]
+		public void ADashboardFirstShownOfflineLoadsTheProfileWhenItAppearsAgainOnline()
+		{
+			using var phone = new Phone("PNAME", "braleren");
+			phone.LogIn("asha", "Asha@123");
+			Environment.SetEnvironmentVariable("HRMS_ONLINE", "0");
+			phone.Restart();
+			NoExit();
+			Assert.False(Shown("btnApplyForLeave"));
+
+			Environment.SetEnvironmentVariable("HRMS_ONLINE", "1");
+			Screen.Tap("btnViewAllApplications");
+			NoExit();
+			Screen.Back();
+			Assert.IsType<Home>(Screen.CurrentPage);
+			Assert.Equal("12.50", Screen.TextOf("lblPL"));
+			Screen.Tap("btnApplyForLeave");
+			NoExit();
+			Assert.IsType<ApplicationForms>(Screen.CurrentPage);
+		}
+
+		[Fact]
 		public void WhenTheProfileNamesAnotherDeviceTheUserIsLoggedOutAlsoForTheNextStartOffline()
 		{
 			string first = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db3");
