@@ -1,4 +1,4 @@
-// Issue "Apply for leave, on-duty, comp-off, miss-punch and late/early regularisation": ApplicationForms and LateEarlyList.
+// Apply for leave, on-duty, comp-off, miss-punch and late/early regularisation: ApplicationForms and LateEarlyList.
 using System.Collections;
 using System.Net.Http;
 using HRMS.View;

@@ -1,4 +1,4 @@
-// Issue "Application status, approval by the reporting officer, and notifications": the employee's status list,
+// Application status, approval by the reporting officer, and notifications: the employee's status list,
 // the reporting officer's approval page, the notification pages and the start from a push notification.
 using System.Text.RegularExpressions;
 using HRMS.MenuController;
@@ -11,7 +11,7 @@ namespace HRMS.Tests
 {
 	public class ApprovalTests
 	{
-		// asha (10018) applies through the server (the forms are another issue's); returns the application number.
+		// asha (10018) applies through the server (the forms have tests of their own); returns the application number.
 		static string Apply(string path, string json)
 		{
 			using var http = new HttpClient();

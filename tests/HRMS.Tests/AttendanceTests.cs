@@ -1,4 +1,4 @@
-// Issue "Attendance table and calendar, payslip, time sheets, holiday list": the attendance table and a day's detail
+// Attendance table and calendar, payslip, time sheets, holiday list: the attendance table and a day's detail
 // (offline from the cache), the attendance calendar, the payslip request, time sheet entry and records (edit), the
 // holiday list (offline from the cache); the rules: working hours from the punches, month bounds, time sheet times.
 using HRMS.View.Attendance_PaySlip;

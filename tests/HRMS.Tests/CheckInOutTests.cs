@@ -1,4 +1,4 @@
-// Issue "Check-in/out with GPS location, its history, and GPS tracking": check in and out (lorrobex), the check-in/out
+// Check-in/out with GPS location, its history, and GPS tracking: check in and out (lorrobex), the check-in/out
 // status, the braleren check-in and its status, the GPS tracker; the rules: check-in before check-out, date ranges,
 // location off, a place the geocoder cannot name.
 using System.Globalization;

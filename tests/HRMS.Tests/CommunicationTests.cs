@@ -1,4 +1,4 @@
-// Issue "Events, documents, opinion poll, newsletters, vacancies, suggestions, awards and memos, FAQ, my profile": one
+// Events, documents, opinion poll, newsletters, vacancies, suggestions, awards and memos, FAQ, my profile: one
 // test a job, from log in through the side menu; the rule: poll percentages from the stored votes, on the page and its chart.
 using HRMS.View.CompanyCommunication;
 using OxyPlot.Series;

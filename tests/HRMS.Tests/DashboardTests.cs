@@ -1,4 +1,4 @@
-// Issue 11 "Dashboard, side menu, sub-menus, favourites, log out": Home, SideMenu/SideMenuContent, FavoritePage.
+// Dashboard, side menu, sub-menus, favourites, log out: Home, SideMenu/SideMenuContent, FavoritePage.
 using System.Net.Http;
 using HRMS.Login;
 using HRMS.MenuController;

@@ -1,4 +1,4 @@
-// Issue "Build, start and CI": log in, log in from another device, forgot password, change password.
+// Log in, log in from another device, forgot password, change password.
 using HRMS.Login;
 using HRMS.MenuController;
 using Xamarin.Forms;

@@ -1,4 +1,4 @@
-// Issue 8 "Book a resource and see its bookings": ResourceBookingForm and BookedResources, from log in through the side menu.
+// Book a resource and see its bookings: ResourceBookingForm and BookedResources, from log in through the side menu.
 using HRMS;
 using Xamarin.Forms.Headless;
 using Xunit;

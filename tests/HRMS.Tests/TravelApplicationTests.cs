@@ -1,4 +1,4 @@
-// Issue 9 "Travel applications": create, edit, list and find; expense summary; expense-statement PDF, from log in
+// Travel applications: create, edit, list and find; expense summary; expense-statement PDF, from log in
 // through the side menu's Travel Management group (shown for the newage flavour).
 using System.Text;
 using HRMS;

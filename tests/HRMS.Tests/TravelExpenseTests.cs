@@ -1,4 +1,4 @@
-// Issue 10 "Claim travel expenses in six categories, with attachments": from log in through the side menu's Expense
+// Claim travel expenses in six categories, with attachments: from log in through the side menu's Expense
 // Application (Travel Management group, shown for the newage flavour) to TravelExpenseForm, its category and attachment
 // popups and the city list; the rules of the per-km amount, the attachment size and the totals.
 using System.Net.Http;
