@@ -11,7 +11,7 @@ namespace HRMS
 {
     public partial class TravelExpenseForm : ContentPage
     {
-        private async void TravelExpense_SelectedIndexChang(object sender, EventArgs e)
+        private async void TravelExpense_SelectedIndexChanged(object sender, EventArgs e)
         {
             int Type = pickerTravelExpense.SelectedIndex;
             switch (Type)
