@@ -49,7 +49,6 @@ namespace HRMS
                 else if (AttachedFile_C != null)
                 {
                     entObj.HasAttachmentFile = "Y";
-                    string[] Ext = AttachedFile_C.FileName.Split('.');
                     entObj.AttachFileExt = System.IO.Path.GetExtension(AttachedFile_C.FileName).TrimStart('.');
                     entObj.AttachFileName = System.IO.Path.GetFileNameWithoutExtension(AttachedFile_C.FileName);
                     entObj.AttachmentFileBytes = Convert.ToBase64String(AttachedFile_C.DataArray, 0, AttachedFile_C.DataArray.Length);                    
@@ -159,7 +158,6 @@ namespace HRMS
                 else if (AttachedFile_D != null)
                 {
                     entObj.HasAttachmentFile = "Y";
-                    string[] Ext = AttachedFile_D.FileName.Split('.');
                     entObj.AttachFileExt = System.IO.Path.GetExtension(AttachedFile_D.FileName).TrimStart('.');
                     entObj.AttachFileName = System.IO.Path.GetFileNameWithoutExtension(AttachedFile_D.FileName);
                     entObj.AttachmentFileBytes = Convert.ToBase64String(AttachedFile_D.DataArray, 0, AttachedFile_D.DataArray.Length);

@@ -37,7 +37,7 @@ namespace HRMS
 				{
 					await DisplayAlert(AppResources.LMessage, "Lodgging days cannot be null.", "OK");					
 				}		
-				else if (!int.TryParse(TxtLodgingDays_C.Text, out int lodgingDays) || !((Convert.ToInt32(TxtLodgingDays_C.Text) >= (DPckrToDate_C.Date - DPckrFromDate_C.Date).Days - 3) 
+				else if (!int.TryParse(TxtLodgingDays_C.Text, out _) || !((Convert.ToInt32(TxtLodgingDays_C.Text) >= (DPckrToDate_C.Date - DPckrFromDate_C.Date).Days - 3) 
 				   && (Convert.ToInt32(TxtLodgingDays_C.Text) <= (DPckrToDate_C.Date - DPckrFromDate_C.Date).Days + 3)) || (Convert.ToInt32(TxtLodgingDays_C.Text) < 0))
 				{
 					if ((DPckrToDate_C.Date - DPckrFromDate_C.Date).Days - 3 <= 0)

@@ -50,7 +50,6 @@ namespace HRMS
                 else if (AttachedFile_A != null)
                 {
                     postClaim.HasAttachmentFile = "Y";
-                    string[] ch = AttachedFile_A.FileName.Split('.');
                     postClaim.AttachFileExt = Path.GetExtension(AttachedFile_A.FileName).TrimStart('.');
                     postClaim.AttachFileName = Path.GetFileNameWithoutExtension(AttachedFile_A.FileName);
                     postClaim.AttachmentFileBytes = Convert.ToBase64String(AttachedFile_A.DataArray, 0, AttachedFile_A.DataArray.Length);
@@ -135,7 +134,6 @@ namespace HRMS
                 else if (AttachedFile_B != null)
                 {
                     postClaim.HasAttachmentFile = "Y";
-                    string[] ch = AttachedFile_B.FileName.Split('.');
                     postClaim.AttachFileExt = Path.GetExtension(AttachedFile_B.FileName).TrimStart('.');
                     postClaim.AttachFileName = Path.GetFileNameWithoutExtension(AttachedFile_B.FileName);
                     postClaim.AttachmentFileBytes = Convert.ToBase64String(AttachedFile_B.DataArray, 0, AttachedFile_B.DataArray.Length);
@@ -221,7 +219,6 @@ namespace HRMS
                 else if (AttachedFileBoarding != null)
                 {
                     postClaim.HasAttachmentFile = "Y";
-                    string[] ch = AttachedFileBoarding.FileName.Split('.');
                     postClaim.AttachFileExt = Path.GetExtension(AttachedFileBoarding.FileName).TrimStart('.');
                     postClaim.AttachFileName = Path.GetFileNameWithoutExtension(AttachedFileBoarding.FileName);
                     postClaim.AttachmentFileBytes = Convert.ToBase64String(AttachedFileBoarding.DataArray, 0, AttachedFileBoarding.DataArray.Length);
