@@ -30,9 +30,9 @@ namespace HRMS
 		{
 			try
 			{
-				((VisualElement)this.lst_F).IsEnabled = true;
-				((VisualElement)this.lst_F).IsVisible = true;
-				((VisualElement)this.NoRecordFoundF).IsVisible = false;
+				this.lst_F.IsEnabled = true;
+				this.lst_F.IsVisible = true;
+				this.NoRecordFoundF.IsVisible = false;
 				RootObjectTravelOther objRootOtherE = await GetResponseFromWebService.GetResponse<RootObjectTravelOther>(ServiceURL.GetTravelOtherExpense + "?TravelExpenseApplicationID=" + TravelExpenseForm.strExpenseId1);
 				if (objRootOtherE == null)
 				{
@@ -123,9 +123,9 @@ namespace HRMS
 						this.TravelTour = objRootOtherE.SbTravelTourExpenseLst;
 						((ItemsView<Cell>)this.lst_F).ItemsSource = this.TravelTour;
 					}
-					((VisualElement)this.lst_F).IsEnabled = false;
-					((VisualElement)this.lst_F).IsVisible = false;
-					((VisualElement)this.NoRecordFoundF).IsVisible = true;
+					this.lst_F.IsEnabled = false;
+					this.lst_F.IsVisible = false;
+					this.NoRecordFoundF.IsVisible = true;
 				}
 			}
 			catch (WebException webEx)
@@ -149,9 +149,9 @@ namespace HRMS
 				}
 				else if (objPersonalConvayanceE.Flag)
 				{
-					((VisualElement)this.lst_E).IsEnabled = true;
-					((VisualElement)this.lst_E).IsVisible = true;
-					((VisualElement)this.NoRecordFoundE).IsVisible = false;
+					this.lst_E.IsEnabled = true;
+					this.lst_E.IsVisible = true;
+					this.NoRecordFoundE.IsVisible = false;
 					double sumE = 0.0;
 					string strTG = string.IsNullOrEmpty(objPersonalConvayanceE.GrandTotal) ? "0.00 ₹" : (string.Format("{0:0.00}", objPersonalConvayanceE.GrandTotal) + " ₹");
 					this.GrandTotalAmount.Text = "Grand Total : " + strTG;
@@ -249,9 +249,9 @@ namespace HRMS
 						this.PersonalConvayance = objPersonalConvayanceE.SbTravelOtherExpenseList;
 						((ItemsView<Cell>)this.lst_E).ItemsSource = this.PersonalConvayance;
 					}
-					((VisualElement)this.lst_E).IsEnabled = false;
-					((VisualElement)this.lst_E).IsVisible = false;
-					((VisualElement)this.NoRecordFoundE).IsVisible = true;
+					this.lst_E.IsEnabled = false;
+					this.lst_E.IsVisible = false;
+					this.NoRecordFoundE.IsVisible = true;
 				}
 			}
 			catch (WebException webEx)
