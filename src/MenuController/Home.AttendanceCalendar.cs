@@ -205,11 +205,7 @@ namespace HRMS.MenuController
             }
             catch (Exception ex)
             {
-                DisableYearMonthSelection(true);
-                sl.IsVisible = true;
-                DayLabels.IsVisible = true;
-                MainCalendar.IsVisible = true;
-                ActivityRunningStatus(false);
+                ShowCalendar();
                 await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", ex.StackTrace);
             }

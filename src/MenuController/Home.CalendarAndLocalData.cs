@@ -38,6 +38,16 @@ namespace HRMS.MenuController
             GrdactIndicatorForCalendar.IsVisible = status;
         }
 
+        // Shows the calendar again and frees the month and year selection when loading a month failed.
+        void ShowCalendar()
+        {
+            DisableYearMonthSelection(true);
+            sl.IsVisible = true;
+            DayLabels.IsVisible = true;
+            MainCalendar.IsVisible = true;
+            ActivityRunningStatus(false);
+        }
+
         /// <summary>
         /// Builds the day buttons of the calendar and fills them with the month's attendance.
         /// </summary>

@@ -69,11 +69,7 @@ namespace HRMS.MenuController
             }
             catch (Exception ex)
             {
-                this.DisableYearMonthSelection(true);
-                sl.IsVisible = true;
-                DayLabels.IsVisible = true;
-                MainCalendar.IsVisible = true;
-                ActivityRunningStatus(false);
+                ShowCalendar();
                 await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", ex.StackTrace);
             }
@@ -135,11 +131,7 @@ namespace HRMS.MenuController
             }
             catch (Exception ex)
             {
-                this.DisableYearMonthSelection(true);
-                sl.IsVisible = true;
-                DayLabels.IsVisible = true;
-                MainCalendar.IsVisible = true;
-                ActivityRunningStatus(false);
+                ShowCalendar();
                 await DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", ex.StackTrace);
             }

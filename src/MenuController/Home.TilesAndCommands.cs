@@ -199,11 +199,7 @@ namespace HRMS.MenuController
             }
             catch (Exception ex)
             {
-                DisableYearMonthSelection(true);
-                sl.IsVisible = true;
-                DayLabels.IsVisible = true;
-                MainCalendar.IsVisible = true;
-                ActivityRunningStatus(false);
+                ShowCalendar();
                 string exception = ex.StackTrace;
                 await this.DisplayAlert(AppResources.LAlert, AppResources.LNotResponding, "OK");
                 await DependencyService.Get<ISaveException>().SaveTextAsync("Log.txt", exception);
