@@ -113,7 +113,9 @@ namespace HRMS.MenuController
 
 		protected override async void OnDisappearing()
 		{
-			if (await DisplayAlert(AppResources.LApplicationName, AppResources.LExitApp, AppResources.LYes, AppResources.LNo))
+			// Asked only when the app itself is left, not when another page takes Home's place.
+			if (Navigation.NavigationStack.LastOrDefault() == this && (Application.Current.MainPage as MasterDetailPage)?.Detail == Parent
+				&& await DisplayAlert(AppResources.LApplicationName, AppResources.LExitApp, AppResources.LYes, AppResources.LNo))
 			{
 				if (Device.OS == TargetPlatform.Android)
 				{

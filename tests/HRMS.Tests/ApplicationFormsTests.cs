@@ -18,7 +18,6 @@ namespace HRMS.Tests
 			Screen.Menu();
 			Screen.Tap("LblApplicationStatus");
 			Screen.Tap("LblApplication");
-			if (Screen.PendingAlert != null) Screen.Answer("No");
 			Assert.IsType<ApplicationForms>(Screen.CurrentPage);
 			if (type != null) Screen.Pick("PckrStatusType", type);
 			return phone;

@@ -27,7 +27,6 @@ namespace HRMS.Tests
 			Screen.Menu();
 			Screen.Tap("LblApplicationStatus");
 			Screen.Tap("LblStatus");
-			Screen.Answer("No");
 		}
 
 		static void OpenApproval()
@@ -35,7 +34,6 @@ namespace HRMS.Tests
 			Screen.Menu();
 			Screen.Tap("LblApplicationStatus");
 			Screen.Tap("LblApplicationApproval");
-			Screen.Answer("No");
 		}
 
 		// One property of every item of a list (the item classes are ServiceClasses, compiled into the app and the server alike).
@@ -199,7 +197,6 @@ namespace HRMS.Tests
 			phone.LogIn("ravi", "Ravi@123");
 			Screen.Menu();
 			Screen.Tap("LblNotification");
-			Screen.Answer("No");
 			Assert.IsType<NotificationMainPage>(Screen.CurrentPage);
 			Assert.True(Screen.FindView<Label>("lblNoRecordFound").IsVisible);
 

@@ -13,11 +13,8 @@ namespace HRMS.Tests
 	{
 		const string ExitPrompt = "Do you want to exit the application?";
 
-		static void NoExit()
-		{
-			while (Screen.PendingAlert?.Message == ExitPrompt)
-				Screen.Answer("No");
-		}
+		// Home asks whether to exit only when the app itself is left, not when another page takes its place.
+		static void NoExit() => Assert.NotEqual(ExitPrompt, Screen.PendingAlert?.Message);
 
 		// A view is shown when it and every view around it are visible.
 		static bool Shown(string name)

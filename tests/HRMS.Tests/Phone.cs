@@ -41,14 +41,12 @@ namespace HRMS.Tests
 			Screen.Tap("LoginButton");
 		}
 
-		// Opens a page from the side menu; Home asks whether to exit when it is replaced: "No".
+		// Opens a page from the side menu.
 		public static void Open(params string[] labels)
 		{
 			Screen.Menu();
 			foreach (string label in labels)
 				Screen.Tap(label);
-			if (Screen.PendingAlert?.Message.Contains("exit") == true)
-				Screen.Answer("No");
 		}
 
 		static int FreePort()

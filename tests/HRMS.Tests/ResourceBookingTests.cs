@@ -15,8 +15,6 @@ namespace HRMS.Tests
 			if (!Screen.FindView<Xamarin.Forms.VisualElement>("StackResourceBooking").IsVisible)
 				Screen.Tap("LblResourceBooking");
 			Screen.Tap(item);
-			if (Screen.PendingAlert?.Message == "Do you want to exit the application?")
-				Screen.Answer("No");
 		}
 
 		static void Book(int resource, string from, string to, string purpose)

@@ -18,8 +18,6 @@ namespace HRMS.Tests
 			if (!Screen.FindView<VisualElement>("StackTravelManagement").IsVisible)
 				Screen.Tap("LblTravelManagement");
 			Screen.Tap(item);
-			if (Screen.PendingAlert?.Message == "Do you want to exit the application?")
-				Screen.Answer("No");
 		}
 
 		static List<object> Rows(string list) => Screen.FindView<ListView>(list).ItemsSource.Cast<object>().ToList();

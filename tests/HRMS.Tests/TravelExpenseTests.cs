@@ -27,8 +27,6 @@ namespace HRMS.Tests
 			if (!Screen.FindView<VisualElement>("StackTravelManagement").IsVisible)
 				Screen.Tap("LblTravelManagement");
 			Screen.Tap(item);
-			if (Screen.PendingAlert?.Message == "Do you want to exit the application?")
-				Screen.Answer("No");
 		}
 
 		static void Search(DateTime from, DateTime to, string appNo = "")
