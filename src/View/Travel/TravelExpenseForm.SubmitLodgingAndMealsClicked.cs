@@ -63,7 +63,7 @@ namespace HRMS
 				}	
 				else if (btnSubmit_C.Text.Contains("Save"))
 				{
-					if (btnSubmit_B.Text.Contains("Save"))
+					if (btnSubmit_C.Text.Contains("Save"))
 					{
 						if (string.IsNullOrEmpty(strExpenseId1))
 						{
