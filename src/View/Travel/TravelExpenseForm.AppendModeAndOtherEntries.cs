@@ -68,9 +68,6 @@ namespace HRMS
 
 				string sendDate = JsonConvert.SerializeObject(pConveyance);
 
-				EditImageName = "";
-				EditImageExt = "";
-
 				var RstRoot = await GetResponseFromWebService.GetResponsePostData<RootObjectTravelForm>(ServiceURL.PostPersonalConvayance, sendDate);
 				if (RstRoot != null)
 				{
@@ -86,6 +83,8 @@ namespace HRMS
 							SeperatorE.IsVisible = false;
 						}
 						EditAttachedImage = new byte[0];
+						EditImageName = "";
+						EditImageExt = "";
 					}
 					else
 					{
@@ -160,9 +159,6 @@ namespace HRMS
 				}
 				string sendDate = JsonConvert.SerializeObject(TO);
 
-				EditImageName = "";
-				EditImageExt = "";
-
 				var RstRoot = await GetResponseFromWebService.GetResponsePostData<RootObjectTravelForm>(ServiceURL.PostTravelOther, sendDate);
 				if (RstRoot != null)
 				{
@@ -179,6 +175,8 @@ namespace HRMS
 							SeperatorF.IsVisible = false;
 						}
 						EditAttachedImage = new byte[0];
+						EditImageName = "";
+						EditImageExt = "";
 					}
 					else
 					{

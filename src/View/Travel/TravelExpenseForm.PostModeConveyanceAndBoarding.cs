@@ -72,8 +72,6 @@ namespace HRMS
                     postClaim.AttachmentFileBytes = Convert.ToBase64String(EditAttachedImage, 0, EditAttachedImage.Length);
                 }
                 var json = JsonConvert.SerializeObject(postClaim);
-                EditImageName = "";
-                EditImageExt = "";
                 RootObjectTravelForm Result = await GetResponseFromWebService.GetResponsePostData<RootObjectTravelForm>(ServiceURL.PostTravelMode, json);
                 if (Result != null)
                 {
@@ -89,6 +87,8 @@ namespace HRMS
                             SeperatorA.IsVisible = false;
                         }
                         EditAttachedImage = new byte[] { };
+                        EditImageName = "";
+                        EditImageExt = "";
                     }
                     else
                         await DisplayAlert(AppResources.LMessage, Result.Message, "OK");
@@ -156,8 +156,6 @@ namespace HRMS
                     postClaim.AttachmentFileBytes = Convert.ToBase64String(EditAttachedImage, 0, EditAttachedImage.Length);
                 }
                 var json = JsonConvert.SerializeObject(postClaim);
-                EditImageName = "";
-                EditImageExt = "";
                 RootObjectTravelForm Result = await GetResponseFromWebService.GetResponsePostData<RootObjectTravelForm>(ServiceURL.PostLocalConveyance, json);
                 if (Result != null)
                 {
@@ -173,6 +171,8 @@ namespace HRMS
                             SeperatorB.IsVisible = false;
                         }
                         EditAttachedImage = new byte[] { };
+                        EditImageName = "";
+                        EditImageExt = "";
                     }
                     else
                         await DisplayAlert(AppResources.LMessage, Result.Message, "OK");

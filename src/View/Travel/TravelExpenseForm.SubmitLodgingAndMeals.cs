@@ -185,8 +185,6 @@ namespace HRMS
 
                     string ent = JsonConvert.SerializeObject(entObj);
 
-                    EditImageName = "";
-                    EditImageExt = "";
                     try
                     {
                         //post url
@@ -206,6 +204,8 @@ namespace HRMS
                                     SeperatorD.IsVisible = false;
                                 }
                                 EditAttachedImage = new Byte[0];
+                                EditImageName = "";
+                                EditImageExt = "";
                             }
                             else
                             {
