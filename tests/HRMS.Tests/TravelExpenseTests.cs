@@ -164,6 +164,46 @@ namespace HRMS.Tests
 		}
 
 		[Fact]
+		public void ALodgingIsSavedWhileAConveyanceEditIsOpenAndARefusedEditKeepsItsBillsName()
+		{
+			string photo = Bill("parking.jpg", 2000);
+			using var phone = new Phone("PNAME", "newage", "PHOTO_FILE", photo);
+			phone.LogIn("asha", "Asha@123");
+			OpenClaim5001();
+
+			Category("B - Conveyance – Auto / Taxi Expense");
+			Screen.Pick("pckrTravelClass_B", "Taxi");
+			Screen.Type("TxtAmount_B", "340");
+			Screen.Type("EditorDetails_B", "Airport taxi");
+			Screen.Tap("btnSubmit_B");
+			Screen.Tap(Of(Assert.Single(Rows("lst_B")), "TravelModeExpenseID") + "_Edit");
+			Category("C - Travel Lodging Expense");
+			Screen.Tap("lblCity");
+			Screen.TapItem("LstSuggestions", 1);
+			Screen.SetDate("DPckrFromDate_C", new DateTime(2026, 11, 16));
+			Screen.SetDate("DPckrToDate_C", new DateTime(2026, 11, 17));
+			Screen.Type("TxtExpenseAmount_C", "2800");
+			Screen.Type("EditorDetails_C", "Hotel Mysuru");
+			Screen.Tap("btnSubmit_C");
+			Assert.Contains(Rows("lst_C"), r => Of(r, "Details") == "Hotel Mysuru");
+
+			Category("F - Travel Other Expense");
+			Screen.Pick("OtherType_F", "Toll / Parking");
+			Screen.Type("TxtExpenseAmount_F", "120");
+			Screen.Type("EditorDetails_F", "Airport parking");
+			Attach("F", "Photo");
+			Screen.Tap("btnSubmit_F");
+			Screen.Tap(Of(Assert.Single(Rows("lst_F")), "TourOtherlExpenseID") + "_Edit");
+			Screen.Type("TxtExpenseAmount_F", "-5");
+			Screen.Tap("btnSubmit_F");
+			Assert.Equal("Please enter the amount.", Screen.PendingAlert.Message);
+			Screen.Answer("OK");
+			Screen.Type("TxtExpenseAmount_F", "150");
+			Screen.Tap("btnSubmit_F");
+			Assert.Equal("parking | .jpg", Of(Rows("lst_F").First(r => Of(r, "ExpenseAmount") == "150.00"), "AttachementFileName", "AttachementFileExt"));
+		}
+
+		[Fact]
 		public void TheExpenseListIsFilteredByStatusAndSearchedByNumberAndDate()
 		{
 			using var phone = new Phone("PNAME", "newage");
