@@ -256,7 +256,7 @@ namespace HRMS.MenuController
             {
                 objLstLeaveLst = objLstLeaveLst.Select(c => { c.AprvStatus = Status; return c; }).ToList();
 
-                RootObject rootObj_Accept = await GetResponseFromWebService.GetResponse<RootObject>("http://service.example/Service1.asmx/Application_Approval?Lst=" + Newtonsoft.Json.JsonConvert.SerializeObject(objLstLeaveLst).Trim().Replace(@"\", string.Empty).Split('"')[1]);
+                RootObject rootObj_Accept = await GetResponseFromWebService.GetResponse<RootObject>("http://service.example/Service1.asmx/Application_Approval?Lst=" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(objLstLeaveLst).Trim().Replace(@"\", string.Empty)));
 
                 if (rootObj_Accept != null)
                 {
