@@ -37,11 +37,21 @@ namespace HRMS.MenuController
             if (temp != null && !temp.Show)
             {
                 IsPresented = false;
-                Detail = new NavigationPage((Page)Activator.CreateInstance(temp.TargetType));
+                if (temp.TargetType == typeof(LoginPage))
+                    LogOut();
+                else
+                    Detail = new NavigationPage((Page)Activator.CreateInstance(temp.TargetType));
             }
             this.UpdateListContent();
         }
 
+        // The Logout entry ends the session as the side menu's does: its cached tables go and the login page shows.
+        private void LogOut()
+        {
+            SideMenu.DeleteTables();
+            App.IsLoginSuccessfull = false;
+            Application.Current.MainPage = new NavigationPage(new LoginPage());
+        }
 
         void GridHeader_Pressed(object sender, EventArgs args)
         {
@@ -52,7 +62,10 @@ namespace HRMS.MenuController
                 if (temp != null && !temp.Show)
                 {
                     IsPresented = false;
-                    Detail = new NavigationPage((Page)Activator.CreateInstance(temp.TargetType));
+                    if (temp.TargetType == typeof(LoginPage))
+                        LogOut();
+                    else
+                        Detail = new NavigationPage((Page)Activator.CreateInstance(temp.TargetType));
                 }
                 else if (temp != null && temp.Show)
                 {
@@ -183,7 +196,7 @@ namespace HRMS.MenuController
                         new FoodGroup ("9",AppResources.TitleFavorite,"favorite_icon.png",false,typeof(FavoritePage),"45",false),
 
                         new FoodGroup ("10",AppResources.LChangePassword,"change_pass_icon.png",false,typeof(ChangePassword),"45",false),
-                        new FoodGroup ("11",AppResources.LLogout,"logout_icon.png",false,typeof(Home),"45",false),
+                        new FoodGroup ("11",AppResources.LLogout,"logout_icon.png",false,typeof(LoginPage),"45",false),
                     };
                 var allGroup = groups;
                 if (App.pname == "newage")

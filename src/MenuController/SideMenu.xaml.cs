@@ -672,7 +672,7 @@ namespace HRMS.MenuController
 				Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new LoginPage());
 			}
 		}
-		private void DeleteTables()
+		internal static void DeleteTables()
 		{
 			repoCoff.DropTable();
 			repoOd.DropTable();
