@@ -63,33 +63,30 @@ namespace HRMS
 				}	
 				else if (btnSubmit_C.Text.Contains("Save"))
 				{
-					if (btnSubmit_C.Text.Contains("Save"))
+					if (string.IsNullOrEmpty(strExpenseId1))
 					{
-						if (string.IsNullOrEmpty(strExpenseId1))
+						if (App.CheckInternetConnection())
 						{
-							if (App.CheckInternetConnection())
-							{
-								await Ontapped_GetExpenseID();
-								strExpenseId1 = strExpenseId;
-								MainIndicator.IsRunning = true;
-								DisableButtons(false);
-								await SubmitLodging("I", "0");
-								MainIndicator.IsRunning = false;
-								DisableButtons(true);
-							}
-							else
-							{
-								await DisplayAlert(AppResources.LAlert, AppResources.LInternetConnection, "OK");
-							}
-						}
-						else
-						{
+							await Ontapped_GetExpenseID();
+							strExpenseId1 = strExpenseId;
 							MainIndicator.IsRunning = true;
 							DisableButtons(false);
 							await SubmitLodging("I", "0");
 							MainIndicator.IsRunning = false;
 							DisableButtons(true);
 						}
+						else
+						{
+							await DisplayAlert(AppResources.LAlert, AppResources.LInternetConnection, "OK");
+						}
+					}
+					else
+					{
+						MainIndicator.IsRunning = true;
+						DisableButtons(false);
+						await SubmitLodging("I", "0");
+						MainIndicator.IsRunning = false;
+						DisableButtons(true);
 					}
 				}
 				else
