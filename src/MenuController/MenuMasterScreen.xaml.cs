@@ -38,20 +38,13 @@ namespace HRMS.MenuController
             {
                 IsPresented = false;
                 if (temp.TargetType == typeof(LoginPage))
-                    LogOut();
+                    SideMenu.LogOut();
                 else
                     Detail = new NavigationPage((Page)Activator.CreateInstance(temp.TargetType));
             }
             this.UpdateListContent();
         }
 
-        // The Logout entry ends the session as the side menu's does: its cached tables go and the login page shows.
-        private void LogOut()
-        {
-            SideMenu.DeleteTables();
-            App.IsLoginSuccessfull = false;
-            Application.Current.MainPage = new NavigationPage(new LoginPage());
-        }
 
         void GridHeader_Pressed(object sender, EventArgs args)
         {
@@ -63,7 +56,7 @@ namespace HRMS.MenuController
                 {
                     IsPresented = false;
                     if (temp.TargetType == typeof(LoginPage))
-                        LogOut();
+                        SideMenu.LogOut();
                     else
                         Detail = new NavigationPage((Page)Activator.CreateInstance(temp.TargetType));
                 }

@@ -667,12 +667,17 @@ namespace HRMS.MenuController
 			var isAnswer = await this.DisplayAlert(AppResources.LAlertTitleLogout, AppResources.LAlertMessageLogout, AppResources.LYes, AppResources.LNo);
 			if (isAnswer)
 			{
-				DeleteTables();
-				App.IsLoginSuccessfull = false;
-				Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new LoginPage());
+				LogOut();
 			}
 		}
-		internal static void DeleteTables()
+		// Ends the session: the cached tables go and the login page shows (also MenuMasterScreen's Logout entry).
+		internal static void LogOut()
+		{
+			DeleteTables();
+			App.IsLoginSuccessfull = false;
+			Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new LoginPage());
+		}
+		private static void DeleteTables()
 		{
 			repoCoff.DropTable();
 			repoOd.DropTable();
