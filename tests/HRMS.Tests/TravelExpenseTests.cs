@@ -60,6 +60,40 @@ namespace HRMS.Tests
 			Screen.Tap(source);
 		}
 
+		// The airport taxi, Mysuru hotel and airport parking lines of a claim, each with a bill from the source given (null: none).
+		static void Taxi(string bill)
+		{
+			Category("B - Conveyance – Auto / Taxi Expense");
+			Screen.Pick("pckrTravelClass_B", "Taxi");
+			Screen.Type("TxtAmount_B", "340");
+			Screen.Type("EditorDetails_B", "Airport taxi");
+			if (bill != null) Attach("B", bill);
+			Screen.Tap("btnSubmit_B");
+		}
+
+		static void HotelMysuru(string bill)
+		{
+			Category("C - Travel Lodging Expense");
+			Screen.Tap("lblCity");
+			Screen.TapItem("LstSuggestions", 1);
+			Screen.SetDate("DPckrFromDate_C", new DateTime(2026, 11, 16));
+			Screen.SetDate("DPckrToDate_C", new DateTime(2026, 11, 17));
+			Screen.Type("TxtExpenseAmount_C", "2800");
+			Screen.Type("EditorDetails_C", "Hotel Mysuru");
+			if (bill != null) Attach("C", bill);
+			Screen.Tap("btnSubmit_C");
+		}
+
+		static void AirportParking(string bill)
+		{
+			Category("F - Travel Other Expense");
+			Screen.Pick("OtherType_F", "Toll / Parking");
+			Screen.Type("TxtExpenseAmount_F", "120");
+			Screen.Type("EditorDetails_F", "Airport parking");
+			if (bill != null) Attach("F", bill);
+			Screen.Tap("btnSubmit_F");
+		}
+
 		static List<object> Rows(string list) => Screen.FindView<ListView>(list).ItemsSource?.Cast<object>().ToList() ?? new List<object>();
 
 		static string Of(object row, params string[] names) => string.Join(" | ", names.Select(n => row.GetType().GetProperty(n).GetValue(row)));
@@ -89,22 +123,9 @@ namespace HRMS.Tests
 			Attach("A", "Camera");
 			Screen.Tap("btnSubmit_A");
 
-			Category("B - Conveyance – Auto / Taxi Expense");
-			Screen.Pick("pckrTravelClass_B", "Taxi");
-			Screen.Type("TxtAmount_B", "340");
-			Screen.Type("EditorDetails_B", "Airport taxi");
-			Attach("B", "Photo");
-			Screen.Tap("btnSubmit_B");
+			Taxi("Photo");
 
-			Category("C - Travel Lodging Expense");
-			Screen.Tap("lblCity");
-			Screen.TapItem("LstSuggestions", 1);
-			Screen.SetDate("DPckrFromDate_C", new DateTime(2026, 11, 16));
-			Screen.SetDate("DPckrToDate_C", new DateTime(2026, 11, 17));
-			Screen.Type("TxtExpenseAmount_C", "2800");
-			Screen.Type("EditorDetails_C", "Hotel Mysuru");
-			Attach("C", "PDF");
-			Screen.Tap("btnSubmit_C");
+			HotelMysuru("PDF");
 
 			Category("D - Travel Meals Expense");
 			Screen.Tap("lblCity_D");
@@ -122,12 +143,7 @@ namespace HRMS.Tests
 			Attach("E", "PDF");
 			Screen.Tap("btnSubmit_E");
 
-			Category("F - Travel Other Expense");
-			Screen.Pick("OtherType_F", "Toll / Parking");
-			Screen.Type("TxtExpenseAmount_F", "120");
-			Screen.Type("EditorDetails_F", "Airport parking");
-			Attach("F", "Photo");
-			Screen.Tap("btnSubmit_F");
+			AirportParking("Photo");
 
 			Assert.Null(Screen.PendingAlert);
 			var saved = new[] { ("lst_A", "Return train", photo), ("lst_B", "Airport taxi", photo), ("lst_C", "Hotel Mysuru", pdf),
@@ -171,28 +187,12 @@ namespace HRMS.Tests
 			phone.LogIn("asha", "Asha@123");
 			OpenClaim5001();
 
-			Category("B - Conveyance – Auto / Taxi Expense");
-			Screen.Pick("pckrTravelClass_B", "Taxi");
-			Screen.Type("TxtAmount_B", "340");
-			Screen.Type("EditorDetails_B", "Airport taxi");
-			Screen.Tap("btnSubmit_B");
+			Taxi(null);
 			Screen.Tap(Of(Assert.Single(Rows("lst_B")), "TravelModeExpenseID") + "_Edit");
-			Category("C - Travel Lodging Expense");
-			Screen.Tap("lblCity");
-			Screen.TapItem("LstSuggestions", 1);
-			Screen.SetDate("DPckrFromDate_C", new DateTime(2026, 11, 16));
-			Screen.SetDate("DPckrToDate_C", new DateTime(2026, 11, 17));
-			Screen.Type("TxtExpenseAmount_C", "2800");
-			Screen.Type("EditorDetails_C", "Hotel Mysuru");
-			Screen.Tap("btnSubmit_C");
+			HotelMysuru(null);
 			Assert.Contains(Rows("lst_C"), r => Of(r, "Details") == "Hotel Mysuru");
 
-			Category("F - Travel Other Expense");
-			Screen.Pick("OtherType_F", "Toll / Parking");
-			Screen.Type("TxtExpenseAmount_F", "120");
-			Screen.Type("EditorDetails_F", "Airport parking");
-			Attach("F", "Photo");
-			Screen.Tap("btnSubmit_F");
+			AirportParking("Photo");
 			Screen.Tap(Of(Assert.Single(Rows("lst_F")), "TourOtherlExpenseID") + "_Edit");
 			Screen.Type("TxtExpenseAmount_F", "-5");
 			Screen.Tap("btnSubmit_F");
